@@ -1,0 +1,30 @@
+using UnityEngine;
+
+/// <summary>
+/// Armoured enemy whose only reaction is announcing its death.
+/// </summary>
+public class ArmoredReporterBehaviour : EntityBase
+{
+    tk2dSpriteAnimator animator;
+
+    // Use this for initialization
+    void Start()
+    {
+        alliance = Alliance.EVIL;
+        animator = GetComponent<tk2dSpriteAnimator>();
+        HurtBox hBox = transform.FindChild("HurtBox").GetComponent<HurtBox>();
+        hBox.hurtEvent += this.ProcessDamage;
+    }
+
+    public override void ProcessDamage(DamageData dData)
+    {
+        // Damage itself is not applied here; this only reacts once isDead is already set,
+        // disabling the hurt box so the broadcast happens once.
+        if (isDead == true)
+        {
+            transform.FindChild("HurtBox").gameObject.SetActive(false);
+            animator.Play("ArmoredReporterDead");
+            MessageSystem.Broadcast("ReporterDeath");
+        }
+    }
+}

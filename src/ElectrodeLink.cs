@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds nothing.
+/// </summary>
+public class ElectrodeLink : MonoBehaviour {
+}

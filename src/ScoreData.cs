@@ -1,0 +1,9 @@
+using System;
+
+[Serializable]
+public class ScoreData
+{
+	public string name;
+	public int score;
+	public Date date;
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Behaviour with no logic.
+/// </summary>
+public class ThunderSound : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}
