@@ -125,10 +125,10 @@ public class BombArmingWindow : MonoBehaviour, IInputReceiver
 
 		// Searched scene-wide by path, not under this transform, and the handler is attached only
 		// if found.
-		GameObject gameObject = GameObject.Find("Panel/CloseButton");
-		if(gameObject != null)
+		GameObject closeButton = GameObject.Find("Panel/CloseButton");
+		if(closeButton != null)
 		{
-			gameObject.GetComponent<tk2dUIItem>().OnUp += OnPlayerLeftBombSlot;
+			closeButton.GetComponent<tk2dUIItem>().OnUp += OnPlayerLeftBombSlot;
 		}
 
 		windowText = transform.FindChild("Panel/PasswordText").GetComponent<tk2dTextMesh>();

@@ -1,18 +1,5 @@
 using UnityEngine;
 
-public enum CameraPositionModes {
-    FOLLOW,
-    LOOKAHEAD,
-    STATIONARY,
-    ANIMATED
-}
-
-public enum CameraZoomModes {
-    STATIC,
-    HEIGHT,
-    ANIMATED
-}
-
 
 [System.Serializable]
 public class CameraMoveAndZoomAnimation {
@@ -81,13 +68,6 @@ public class CameraMoveAndZoomAnimation {
         return moveAnimation.EndReached(0f);
     }
 
-}
-
-public enum CamTransitionModes {
-    IMMEDIATE,
-    SMOOTH,
-    LINEAR,
-    ANIMATED
 }
 
 /// <summary>

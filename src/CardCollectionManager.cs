@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 
-using ExtensionMethods;
+using static ExtensionMethods;
 
 // this is attached to the 'world'
 public class CardCollectionManager : MonoBehaviour, ITouchClickHandler {

@@ -1,5 +1,5 @@
 using UnityEngine;
-using ExtensionMethods;
+using static ExtensionMethods;
 
 /// <summary>
 /// Moves the selected card from the grid onto the camera, enlarges it, shows its text, and brings

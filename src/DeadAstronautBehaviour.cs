@@ -61,7 +61,7 @@ public class DeadAstronautBehaviour : MonoBehaviour {
 		}
 		// Any thrown, dropped or carried state clears the ground flag until the sensor fires
 		// again.
-		if( throwableBehaviour.state != ThrowableStates.NORMAL )
+		if( throwableBehaviour.state != ThrowableStates.IDLE )
 		{
 			onGround = false;
 		}

@@ -342,11 +342,10 @@ public static class GameDataAccess
 
 	// Save the booster slot setup
 	public static void SetBoosterSlot(int index, AbstractBooster booster, bool selected, bool locked) {
-		// Uses Unity's object truth test, so a destroyed booster also saves as 0.
-		if(booster) {
+		if(booster != null) {
 			PlayerPrefs.SetInt("GDBoosterSlot" + index + "Booster", (int)booster.boosterType);
 		} else {
-			// Writes 0 for an empty slot; GetBoosterSlot treats only BoosterType.NONE as empty, so
+			// Writes 0 for an empty slot; GetBoosterSlot treats only BoosterType.NULL as empty, so
 			// the two must agree.
 			PlayerPrefs.SetInt("GDBoosterSlot" + index + "Booster", 0);
 		}
@@ -359,8 +358,8 @@ public static class GameDataAccess
 	// Calculate booster slot setup
 	public static BoosterSlotData.BoosterSlot GetBoosterSlot(int index, BoosterManager boosterManager) {		
 		BoosterSlotData.BoosterSlot slot = new BoosterSlotData.BoosterSlot();
-		AbstractBooster.BoosterType boosterType = (AbstractBooster.BoosterType)PlayerPrefs.GetInt("GDBoosterSlot" + index + "Booster", (int)AbstractBooster.BoosterType.NONE);
-		if(boosterType == AbstractBooster.BoosterType.NONE) {
+		AbstractBooster.BoosterType boosterType = (AbstractBooster.BoosterType)PlayerPrefs.GetInt("GDBoosterSlot" + index + "Booster", (int)AbstractBooster.BoosterType.NULL);
+		if(boosterType == AbstractBooster.BoosterType.NULL) {
 			slot.booster = null;
 		} else {
 			slot.booster = boosterManager.GetBoosterByType(boosterType);

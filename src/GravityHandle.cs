@@ -12,7 +12,7 @@ public class GravityHandle : MonoBehaviour{
 	public GravityManager gravityManager;
 
 	[HideInInspector]
-	public GravityPoint2 strongestGravityPoint = null;
+	public GravityPoint strongestGravityPoint = null;
 
 	/// <summary>
 	/// Registration follows enable state, so a disabled handle is dropped and its pointers cleared.

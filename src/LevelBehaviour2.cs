@@ -201,7 +201,7 @@ public class LevelBehaviour2 : MonoBehaviour
 		foreach (Shape shape in levelBlueprint.shapes) {
 			foreach (Node n in shape.nodes) {
 				foreach (GameObjectBlueprint blueprint in n.goBlueprints) {
-					if (blueprint.spaceType == SpaceTypes2.GROUND) {
+					if (blueprint.spaceType == SpaceType.OBJECT_POSITION) {
 						GameObject go = GameObject.Instantiate (Resources.Load<GameObject> (blueprint.path + blueprint.name))as GameObject;
 						Vector3 spawnPosition = new Vector3 (n.position.x, n.position.y, go.transform.position.z);
 
@@ -283,7 +283,7 @@ public class LevelBehaviour2 : MonoBehaviour
 		foreach (Shape shape in levelBlueprint.shapes) {
 			foreach (Node n in shape.nodes) {
 				foreach (GameObjectBlueprint blueprint in n.goBlueprints) {
-					if (blueprint.spaceType == SpaceTypes2.GROUND) {
+					if (blueprint.spaceType == SpaceType.OBJECT_POSITION) {
 						GameObject go = GameObject.Instantiate (Resources.Load<GameObject> (blueprint.path + blueprint.name))as GameObject;
 						Vector3 spawnPosition = new Vector3 (n.position.x, n.position.y, go.transform.position.z);
                      

@@ -211,7 +211,7 @@ public class LevelBehaviourTestScene : MonoBehaviour
 			{
 				foreach(GameObjectBlueprint gOB in node.goBlueprints)
 				{
-					if(gOB.spaceType == SpaceObjectType.LAND)
+					if(gOB.spaceType == SpaceType.OBJECT_POSITION)
 					{
 						// create game object
 						GameObject go = (GameObject)GameObject.Instantiate(Resources.Load<GameObject>(gOB.path+gOB.name));
@@ -235,7 +235,7 @@ public class LevelBehaviourTestScene : MonoBehaviour
 						go.transform.position = position;
 						go.transform.parent = this.transform;
 						
-						if(gOB.type == GameObjectTypes2.BOMB)
+						if(gOB.type == GameObjectTypes2.BOMBSLOT)
 						{
 							// This counter is a field and is not reset here, so calling twice
 							// keeps adding to the total.
@@ -299,7 +299,7 @@ public class LevelBehaviourTestScene : MonoBehaviour
 			{
 				foreach(GameObjectBlueprint gOB in node.goBlueprints)
 				{
-					if(gOB.spaceType == SpaceObjectType.LAND)
+					if(gOB.spaceType == SpaceType.OBJECT_POSITION)
 					{
 						// create game object
 						GameObject go = (GameObject)GameObject.Instantiate(Resources.Load<GameObject>(gOB.path+gOB.name));
@@ -321,7 +321,7 @@ public class LevelBehaviourTestScene : MonoBehaviour
 						go.transform.position = position;
 						go.transform.parent = this.transform;
 						
-						if(gOB.type == GameObjectTypes2.BOMB)
+						if(gOB.type == GameObjectTypes2.BOMBSLOT)
 						{
 							bombNodes++;
 						}

@@ -74,7 +74,7 @@ public static class ObjectPlanning3 {
 			for(int i = useShapes.Count - 1; i >= 0; i--) {
 				bool hasBomb = false;
 				foreach(GameObjectBlueprint gob in useShapes[i].importantObjects) {
-					if(gob.type == GameObjectTypes2.BOMB_SLOT) {
+					if(gob.type == GameObjectTypes2.BOMBSLOT) {
 						hasBomb = true;
 					}
 				}
@@ -964,7 +964,7 @@ public static class ObjectPlanning3 {
 				foreach(GameObjectBlueprint gOb in shape.nodes[checkIndex].goBlueprints) {
 					// Only one object of these types may occupy a node; other types, such as
 					// dynamic enemies, can stack on a node.
-					if(gOb.type == GameObjectTypes2.BOMB_SLOT || gOb.type == GameObjectTypes2.HAZARD || gOb.type == GameObjectTypes2.STATIC_ENEMY || gOb.type == GameObjectTypes2.KEYSPAWNER || gOb.type == GameObjectTypes2.ITEM) {
+					if(gOb.type == GameObjectTypes2.BOMBSLOT || gOb.type == GameObjectTypes2.HAZARD || gOb.type == GameObjectTypes2.STATIC_ENEMY || gOb.type == GameObjectTypes2.KEYSPAWNER || gOb.type == GameObjectTypes2.ITEM) {
 						return false;
 					}
 				}

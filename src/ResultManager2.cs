@@ -312,7 +312,7 @@ public class ResultManager2 : MonoBehaviour {
 	/// added and a display of 200.
 	/// </summary>
 	private void OnDoubleResult(bwAbstractAdProvider.AdResult result) {
-		if (result == bwAbstractAdProvider.AdResult.SUCCEDED) {
+		if (result == bwAbstractAdProvider.AdResult.FINISHED) {
 			// set total money to now be = totalMoney * 2
 			Wallet wallet = Wallet.AccessWallet(this);
 			int newTotalMoney = ScoreCalculation.MoneyFromScore() + LevelDataAccess.LevelMoney;
@@ -327,7 +327,7 @@ public class ResultManager2 : MonoBehaviour {
 			AdsTracking.ResetAndSkip();
 		}
 
-		// Only SUCCEEDED and FAILED are handled; any other result just unsubscribes. The button
+		// Only FINISHED and FAILED are handled; any other result just unsubscribes. The button
 		// stays hidden either way.
 		if (result == bwAbstractAdProvider.AdResult.FAILED) {
 			PopupBehaviour.Popup(OnPopupButtonPressed, new Vector3(0f, -105f), "Could not get ad.", "Okey", "Dokey", 8);

@@ -37,7 +37,7 @@ public class StateMachine<Type>
     /// Order matters: the old state exits before previousState is recorded and the new state
     /// enters; null is allowed and just leaves no current state.
     /// </summary>
-    public void ChangeActionState(AbstractActionState<Type> newState)
+    public void ChangeActionState(AbstractActionState<Type> newState = null)
     {
         if (currentState != null)
         {
@@ -51,7 +51,7 @@ public class StateMachine<Type>
         }
     }
 
-    public void ChangeGlobalState(AbstractActionState<Type> newState)
+    public void ChangeGlobalState(AbstractActionState<Type> newState = null)
     {
         if (globalState != null)
         {

@@ -19,13 +19,6 @@ public class ShakeEffect {
     }
 }
 
-public enum ShakeEffectStates {
-    SPEEDUP,
-    CONSTANT,
-    SLOWDOWN,
-    OVER
-}
-
 public class Shaker : MonoBehaviour {
     private List<ShakeEffect> effectList = new List<ShakeEffect>();
     private Vector3 deltaPosition;

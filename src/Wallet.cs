@@ -46,13 +46,13 @@ public class Wallet
     int money;
     public int Money
     {
-        get { return 888888888; }
+        get { return money; }
     }
 
     int lockedMoney;
     public int LockedMoney
     {
-        get { return 888888888; }
+        get { return lockedMoney; }
     }
 
     public int RemainingMoney

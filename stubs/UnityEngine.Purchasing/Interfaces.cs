@@ -1,0 +1,29 @@
+// Stand-in for Unity IAP (UnityEngine.Purchasing): the interfaces the store scripts implement or call.
+using System;
+
+namespace UnityEngine.Purchasing
+{
+    public interface IStoreListener
+    {
+        void OnInitialized(IStoreController controller, IExtensionProvider extensions);
+        void OnInitializeFailed(InitializationFailureReason error);
+        PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e);
+        void OnPurchaseFailed(Product i, PurchaseFailureReason p);
+    }
+
+    public interface IStoreController
+    {
+        ProductCollection products { get; }
+        void InitiatePurchase(Product product);
+    }
+
+    public interface IExtensionProvider
+    {
+        T GetExtension<T>();
+    }
+
+    public interface IAppleExtensions
+    {
+        void RestoreTransactions(Action<bool> callback);
+    }
+}
