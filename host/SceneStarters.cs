@@ -4,7 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// The table of scene starters: for each scene the code loads, the object that holds the class the
-/// engine starts in that scene, with the components that class fetches from its own object.
+/// engine starts in that scene, with the components that class fetches from its own object, and
+/// the inspector values the scene's flow needs (the video's next scene, the ad shown at start).
 /// Nothing else of a scene is made up.
 /// </summary>
 public static class SceneStarters
@@ -19,7 +20,7 @@ public static class SceneStarters
 		{ "hud", () => Make("HUD", typeof(HUDBehaviour)) },
 		{ "resultNormal", () => Make("ResultManager", typeof(ResultManager2), typeof(InputManager)) },
 		{ "PlotMachine", () => Make("PlotMachineRoot", typeof(PlotMachineManager)).transform.parent = new GameObject("Plotmachine").transform },
-		{ "ads", () => Make("AdsManager", typeof(AdsManager)) },
+		{ "ads", () => { AdsManager ads = Make("AdsManager", typeof(AdsManager)).GetComponent<AdsManager>(); ads.showAtStart = true; ads.useMaxDelay = true; } },
 		{ "cardCombined", () => Make("CardSceneManager", typeof(CardSceneManager)) },
 		{ "cardTestRoom", () => Make("CardHouse", typeof(CardHouseManager)) },
 		{ "cardTestRoom2D", () => Make("CardCollection", typeof(CardCollectionManager), typeof(CardSelectionBehaviour), typeof(CardStorage)) },

@@ -40,20 +40,20 @@ public class AbstractBooster {
 	[XmlIgnore] public readonly string lastSlotName = "_LastUsed";
 
 	//Properties
-	public string boosterName { get; protected set; }
-	public string iconName { get; protected set; }
-	public int[] boosterPrice { get; protected set; }
-	public int[] upgradePrice { get; protected set; }
-	public int boosterLevel { get; protected set; }
-	public int boosterMaxLevel { get; protected set; }
-	public int boosterMinLevel { get; protected set; }
-	public int lastUsedSlot { get; protected set; }
-	public bool isSpend { get; protected set; }
-	public BoosterType boosterType { get; protected set; }
-	public BoosterResetType boosterResetType { get; protected set; }
-	public BoosterCategory boosterCategory { get; protected set; }
-	public string description { get; protected set; }
-	public string[] levelDescription { get; protected set; }
+	[XmlIgnore] public string boosterName { get; protected set; }
+	[XmlIgnore] public string iconName { get; protected set; }
+	[XmlIgnore] public int[] boosterPrice { get; protected set; }
+	[XmlIgnore] public int[] upgradePrice { get; protected set; }
+	[XmlIgnore] public int boosterLevel { get; protected set; }
+	[XmlIgnore] public int boosterMaxLevel { get; protected set; }
+	[XmlIgnore] public int boosterMinLevel { get; protected set; }
+	[XmlIgnore] public int lastUsedSlot { get; protected set; }
+	[XmlIgnore] public bool isSpend { get; protected set; }
+	[XmlIgnore] public BoosterType boosterType { get; protected set; }
+	[XmlIgnore] public BoosterResetType boosterResetType { get; protected set; }
+	[XmlIgnore] public BoosterCategory boosterCategory { get; protected set; }
+	[XmlIgnore] public string description { get; protected set; }
+	[XmlIgnore] public string[] levelDescription { get; protected set; }
 
 	public int CurrentPrice {
 		get { if (boosterLevel < boosterPrice.Length && boosterLevel >= 0)

@@ -160,15 +160,13 @@ public static class GameDataAccess
 	// Sets the availablility of the card
 	public static void SetCard(string name, bool available)
 	{
-		// The name argument is not part of the key, so all cards share one stored flag.
-		PlayerPrefs.SetInt("GDCard",DeBooleanise(available));
+		PlayerPrefs.SetInt("GDCard" + name,DeBooleanise(available));
 	}
 
 	// Returns if the player has found the card
 	public static bool GetCard(string name)
 	{
-		// Reads the same single shared key as SetCard, whatever name is passed.
-		return Booleanise(PlayerPrefs.GetInt("GDCard"));
+		return Booleanise(PlayerPrefs.GetInt("GDCard" + name));
 	}
 
 	// How much a certain vehicle costs

@@ -397,14 +397,17 @@ public class MenuManager : MonoBehaviour
 		StartGameTransition();
 		MessageSystem.Broadcast<AudioClip, float, float>("PlaySound", gameStartClip, 1f, 1f);
 
-		// A new game goes to tutorial 1 until both tutorials are completed, and the tutorial
-		// checkpoint is reset to 0. The scene loads when the camera's StateMover reports the end
+		// A new game goes to the first unfinished tutorial until both are completed; tutorial 1
+		// starts from checkpoint 0. The scene loads when the camera's StateMover reports the end
 		// of its state.
-		if (!GameDataAccess.Tutorial1Completed || !GameDataAccess.Tutorial2Completed) {
+		if (!GameDataAccess.Tutorial1Completed) {
 			// The handler is added with += and never removed here, so each start adds another
 			// subscriber to that StateMover.
 			cam.GetComponent<StateMover>().OnStateEnd += LoadTutotial1;
 			GameDataAccess.Tutorial1CheckpointId = 0;
+		}
+		else if (!GameDataAccess.Tutorial2Completed) {
+			cam.GetComponent<StateMover>().OnStateEnd += LoadTutotial2;
 		}
 		else {
 			cam.GetComponent<StateMover>().OnStateEnd += LoadGameScene;
@@ -572,7 +575,7 @@ public class MenuManager : MonoBehaviour
 
 	/// <summary>
 	/// Starts a fresh campaign at the given level, with the plot-machine wins and speed derived
-	/// from that level. It still diverts to tutorial 1 while either tutorial is unfinished.
+	/// from that level. It still diverts to the first unfinished tutorial.
 	/// </summary>
 	void StartGameFromLevel(int levelNumber) {
 		MessageSystem.Broadcast<float>("StopAllMusicFadeOut", 2f);
@@ -589,9 +592,12 @@ public class MenuManager : MonoBehaviour
 
 		StartGameTransition();
 		MessageSystem.Broadcast<AudioClip, float, float>("PlaySound", gameStartClip, 1f, 1f);
-		if (!GameDataAccess.Tutorial1Completed || !GameDataAccess.Tutorial2Completed) {
+		if (!GameDataAccess.Tutorial1Completed) {
 			cam.GetComponent<StateMover>().OnStateEnd += LoadTutotial1;
 			GameDataAccess.Tutorial1CheckpointId = 0;
+		}
+		else if (!GameDataAccess.Tutorial2Completed) {
+			cam.GetComponent<StateMover>().OnStateEnd += LoadTutotial2;
 		}
 		else {
 			cam.GetComponent<StateMover>().OnStateEnd += LoadGameScene;

@@ -72,7 +72,7 @@ public class bwStoreController : MonoBehaviour, IStoreListener
 
     void Start()
     {
-        bwStoreController.Instance.onInitialized = (success) =>
+        bwStoreController.Instance.onInitialized += (success) =>
         {
             BSDebug.say("StoreController initialization: ", success);
 

@@ -1,6 +1,8 @@
 // Stand-in for the iOS ReplayKit plugin (UnityReplayKit, global namespace): recording is not available (iOS only), so
-// every start calls its failure callback with an error and nothing starts.
+// every start calls its failure callback with an error and nothing starts. As from the plugin, the callback comes
+// through a message to the plugin's object on a later frame, not inside the call.
 using System;
+using UnityEngine;
 
 public class UnityReplayKit
 {
@@ -71,7 +73,26 @@ public class UnityReplayKit
 
     private static void Fail(Action<ReplayKitError> callback)
     {
-        if (callback != null)
-            callback(new ReplayKitError("ReplayKit is not available (iOS only)"));
+        GameObject receiver = GameObject.Find("UnityReplayKit");
+        if (receiver == null)
+        {
+            receiver = new GameObject("UnityReplayKit", typeof(Receiver));
+            UnityEngine.Object.DontDestroyOnLoad(receiver);
+        }
+        receiver.GetComponent<Receiver>().failures.Add(callback);
+    }
+
+    private class Receiver : MonoBehaviour
+    {
+        internal readonly System.Collections.Generic.List<Action<ReplayKitError>> failures = new System.Collections.Generic.List<Action<ReplayKitError>>();
+
+        void Update()
+        {
+            Action<ReplayKitError>[] due = failures.ToArray();
+            failures.Clear();
+            foreach (Action<ReplayKitError> callback in due)
+                if (callback != null)
+                    callback(new ReplayKitError("ReplayKit is not available (iOS only)"));
+        }
     }
 }

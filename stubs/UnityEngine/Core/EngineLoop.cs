@@ -50,6 +50,9 @@ namespace UnityEngine
             PlayerPrefs.ResetMemory();
             Resources.Reset();
             LayerMask.Reset();
+            Input.ResetState();
+            Physics.gravity = new Vector3(0f, -9.81f, 0f);
+            AudioListener.volume = 1f;
             QuitRequested = false;
             FrameStep = DefaultFrameStep;
         }

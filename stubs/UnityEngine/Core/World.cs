@@ -272,6 +272,7 @@ namespace UnityEngine
                 foreach (MonoBehaviour mb in Active()) Messages.Call(mb, "OnApplicationQuit");
             }
             PlayerPrefs.Flush();
+            Input.EndFrame();
             inFrame = false;
         }
 

@@ -74,19 +74,16 @@ namespace UnityEngine
         {
             { "com.unity3d.player.UnityPlayer.currentActivity", new AndroidJavaObject("com.unity3d.player.UnityPlayerActivity") },
             { "android.content.Context.UI_MODE_SERVICE", "uimode" },
-            { "android.content.res.Configuration.UI_MODE_TYPE_NORMAL", 1 },
             { "android.content.res.Configuration.UI_MODE_TYPE_TELEVISION", 4 }
         };
 
         // Methods: class name + "." + method (+ "(" + first argument + ")" where the answer depends on it).
+        // These are the calls SettingsDataAccess.IsAndroidTv makes.
         static readonly Dictionary<string, object> methods = new Dictionary<string, object>
         {
             { "com.unity3d.player.UnityPlayerActivity.getSystemService(uimode)", new AndroidJavaObject("android.app.UiModeManager") },
-            { "com.unity3d.player.UnityPlayerActivity.getPackageManager", new AndroidJavaObject("android.content.pm.PackageManager") },
             // A phone: Configuration.UI_MODE_TYPE_NORMAL, not UI_MODE_TYPE_TELEVISION.
-            { "android.app.UiModeManager.getCurrentModeType", 1 },
-            { "android.content.pm.PackageManager.hasSystemFeature(android.software.leanback)", false },
-            { "android.content.pm.PackageManager.hasSystemFeature(android.hardware.type.television)", false }
+            { "android.app.UiModeManager.getCurrentModeType", 1 }
         };
 
         static string Text(object arg)
