@@ -14,8 +14,6 @@ namespace UnityEngine
         internal static string persistentPath;
 
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static bool isMobilePlatform { get { return true; } }
-        public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
         public static int targetFrameRate = -1;
 

@@ -61,7 +61,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled { get { return enabledField && gameObject.activeInHierarchy; } }
     }
 
     public class ScriptableObject : Object

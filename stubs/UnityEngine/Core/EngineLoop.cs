@@ -39,9 +39,6 @@ namespace UnityEngine
             return n;
         }
 
-        // Sends OnApplicationPause(paused) to every active behaviour, as the device does when the game is sent to the back or brought back.
-        public static void SendApplicationPause(bool paused) { World.SendToAll("OnApplicationPause", paused); }
-
         // Clears the world, time, the PlayerPrefs in memory (they are read again from the file), the quit flag and the registries.
         public static void Reset()
         {

@@ -29,23 +29,6 @@ namespace UnityEngine
             return 8 + i;
         }
 
-        public static string LayerToName(int layer)
-        {
-            if (layer >= 0 && layer < builtIn.Length) return builtIn[layer];
-            return layer >= 8 && layer - 8 < names.Count ? names[layer - 8] : "";
-        }
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int m = 0;
-            foreach (string n in layerNames)
-            {
-                int l = NameToLayer(n);
-                if (l >= 0) m |= 1 << l;
-            }
-            return m;
-        }
-
         internal static void Reset() { names.Clear(); }
     }
 }

@@ -101,7 +101,6 @@ namespace UnityEngine
         }
 
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { if (Values.Remove(key)) dirty = true; }
         public static void DeleteAll() { Values.Clear(); dirty = true; }
     }
 }

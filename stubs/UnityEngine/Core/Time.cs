@@ -3,7 +3,7 @@ namespace UnityEngine
 {
     public static class Time
     {
-        static float timeValue, deltaValue, unscaledTimeValue, unscaledDeltaValue;
+        static float timeValue, deltaValue, unscaledTimeValue;
         static int frames;
         internal static float levelLoadTime, fixedAccumulator;
         internal static bool inFixedStep;
@@ -13,8 +13,6 @@ namespace UnityEngine
 
         public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : deltaValue; } }
         public static float time { get { return timeValue; } }
-        public static float unscaledDeltaTime { get { return unscaledDeltaValue; } }
-        public static float unscaledTime { get { return unscaledTimeValue; } }
         public static float realtimeSinceStartup { get { return unscaledTimeValue; } }
         public static float timeSinceLevelLoad { get { return timeValue - levelLoadTime; } }
         public static int frameCount { get { return frames; } }
@@ -22,7 +20,6 @@ namespace UnityEngine
         internal static void BeginFrame(float step)
         {
             frames++;
-            unscaledDeltaValue = step;
             unscaledTimeValue += step;
             deltaValue = step * timeScale;
             timeValue += deltaValue;
@@ -30,7 +27,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            timeValue = deltaValue = unscaledTimeValue = unscaledDeltaValue = levelLoadTime = fixedAccumulator = 0f;
+            timeValue = deltaValue = unscaledTimeValue = levelLoadTime = fixedAccumulator = 0f;
             frames = 0;
             inFixedStep = false;
             timeScale = 1f;

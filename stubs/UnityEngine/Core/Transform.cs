@@ -82,13 +82,6 @@ namespace UnityEngine
         public Transform GetChild(int index) { return children[index]; }
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
-        public bool IsChildOf(Transform parent)
-        {
-            for (Transform t = this; t != null; t = t.parentField)
-                if (t == parent) return true;
-            return false;
-        }
-
         public Transform Find(string name)
         {
             Transform t = this;
@@ -105,22 +98,6 @@ namespace UnityEngine
         }
 
         public Transform FindChild(string name) { return Find(name); }
-
-        public void DetachChildren()
-        {
-            foreach (Transform child in children.ToArray()) child.SetParent(null, true);
-        }
-
-        public int GetSiblingIndex() { return parentField == null ? 0 : parentField.children.IndexOf(this); }
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-        public void SetSiblingIndex(int index)
-        {
-            if (parentField == null) return;
-            List<Transform> list = parentField.children;
-            list.Remove(this);
-            list.Insert(System.Math.Max(0, System.Math.Min(index, list.Count)), this);
-        }
 
         // ---- local values
         public Vector3 localPosition { get { return localPositionField; } set { localPositionField = value; } }
@@ -198,13 +175,6 @@ namespace UnityEngine
             Quaternion q = Quaternion.AngleAxis(angle, axis);
             if (relativeTo == Space.Self) localRotationField = localRotationField * q;
             else rotation = q * rotation;
-        }
-
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
         }
 
         public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }

@@ -276,11 +276,6 @@ namespace UnityEngine
             inFrame = false;
         }
 
-        internal static void SendToAll(string message, object arg)
-        {
-            foreach (MonoBehaviour mb in Active()) Messages.Call(mb, message, arg);
-        }
-
         // ---- invokes
         internal static void AddInvoke(MonoBehaviour owner, string name, float time, float rate)
         {

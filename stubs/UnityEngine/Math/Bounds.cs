@@ -60,19 +60,6 @@ namespace UnityEngine
             return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
         }
 
-        public float SqrDistance(Vector3 point)
-        {
-            Vector3 closest = ClosestPoint(point);
-            return (closest - point).sqrMagnitude;
-        }
-
-        public Vector3 ClosestPoint(Vector3 point)
-        {
-            Vector3 lo = min;
-            Vector3 hi = max;
-            return new Vector3(Mathf.Clamp(point.x, lo.x, hi.x), Mathf.Clamp(point.y, lo.y, hi.y), Mathf.Clamp(point.z, lo.z, hi.z));
-        }
-
         // Slab test: true when the ray meets the box at or after its origin.
         public bool IntersectRay(Ray ray)
         {

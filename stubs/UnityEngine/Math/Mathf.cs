@@ -6,7 +6,6 @@ namespace UnityEngine
     public struct Mathf
     {
         public const float PI = (float)Math.PI;
-        public const float Infinity = float.PositiveInfinity;
         public const float NegativeInfinity = float.NegativeInfinity;
         public const float Deg2Rad = PI * 2f / 360f;
         public const float Rad2Deg = 1f / Deg2Rad;
@@ -84,7 +83,6 @@ namespace UnityEngine
         // Rounds half to even, as System.Math.Round does.
         public static float Round(float f) { return (float)Math.Round(f); }
         public static float Floor(float f) { return (float)Math.Floor(f); }
-        public static float Ceil(float f) { return (float)Math.Ceiling(f); }
         public static int RoundToInt(float f) { return (int)Math.Round(f); }
         public static int FloorToInt(float f) { return (int)Math.Floor(f); }
         public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
@@ -136,15 +134,6 @@ namespace UnityEngine
             return current + Sign(target - current) * maxDelta;
         }
 
-        public static float MoveTowardsAngle(float current, float target, float maxDelta)
-        {
-            float delta = DeltaAngle(current, target);
-            if (-maxDelta < delta && delta < maxDelta)
-                return target;
-            target = current + delta;
-            return MoveTowards(current, target, maxDelta);
-        }
-
         public static float SmoothStep(float from, float to, float t)
         {
             t = Clamp01(t);
@@ -174,21 +163,9 @@ namespace UnityEngine
             return output;
         }
 
-        public static float SmoothDampAngle(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
-        {
-            target = current + DeltaAngle(current, target);
-            return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, deltaTime);
-        }
-
         public static float Repeat(float t, float length)
         {
             return Clamp(t - Floor(t / length) * length, 0f, length);
-        }
-
-        public static float PingPong(float t, float length)
-        {
-            t = Repeat(t, length * 2f);
-            return length - Abs(t - length);
         }
 
         public static float InverseLerp(float a, float b, float value)
@@ -198,97 +175,6 @@ namespace UnityEngine
             return 0f;
         }
 
-        public static float DeltaAngle(float current, float target)
-        {
-            float delta = Repeat(target - current, 360f);
-            if (delta > 180f)
-                delta -= 360f;
-            return delta;
-        }
-
-        public static bool Approximately(float a, float b)
-        {
-            return Abs(b - a) < Max(1E-06f * Max(Abs(a), Abs(b)), Epsilon * 8f);
-        }
-
         public static bool IsPowerOfTwo(int value) { return (value & (value - 1)) == 0; }
-
-        public static int ClosestPowerOfTwo(int value)
-        {
-            if (value <= 0)
-                return 0;
-            int next = NextPowerOfTwo(value);
-            int prev = next >> 1;
-            return (next - value) <= (value - prev) ? next : prev;
-        }
-
-        public static int NextPowerOfTwo(int value)
-        {
-            if (value <= 0)
-                return 0;
-            int result = 1;
-            while (result < value)
-                result <<= 1;
-            return result;
-        }
-
-        // Classic gradient noise over a fixed permutation: the same (x, y) always gives the same value.
-        // The result is mapped from about -1..1 to 0..1 and clamped there.
-        public static float PerlinNoise(float x, float y)
-        {
-            int xi = FloorToInt(x);
-            int yi = FloorToInt(y);
-            float xf = x - xi;
-            float yf = y - yi;
-            int X = xi & 255;
-            int Y = yi & 255;
-            float u = Fade(xf);
-            float v = Fade(yf);
-            int aa = Perm[Perm[X] + Y];
-            int ab = Perm[Perm[X] + Y + 1];
-            int ba = Perm[Perm[X + 1] + Y];
-            int bb = Perm[Perm[X + 1] + Y + 1];
-            float x1 = LerpUnclamped(Grad(aa, xf, yf), Grad(ba, xf - 1f, yf), u);
-            float x2 = LerpUnclamped(Grad(ab, xf, yf - 1f), Grad(bb, xf - 1f, yf - 1f), u);
-            float n = LerpUnclamped(x1, x2, v);
-            return Clamp01((n + 1f) * 0.5f);
-        }
-
-        static float Fade(float t) { return t * t * t * (t * (t * 6f - 15f) + 10f); }
-
-        static float Grad(int hash, float x, float y)
-        {
-            switch (hash & 7)
-            {
-                case 0: return x + y;
-                case 1: return -x + y;
-                case 2: return x - y;
-                case 3: return -x - y;
-                case 4: return x;
-                case 5: return -x;
-                case 6: return y;
-                default: return -y;
-            }
-        }
-
-        static readonly int[] Perm = BuildPerm();
-
-        static int[] BuildPerm()
-        {
-            int[] p = {
-                151,160,137,91,90,15,131,13,201,95,96,53,194,233,7,225,140,36,103,30,69,142,8,99,37,240,21,10,23,
-                190,6,148,247,120,234,75,0,26,197,62,94,252,219,203,117,35,11,32,57,177,33,88,237,149,56,87,174,20,125,136,171,168,
-                68,175,74,165,71,134,139,48,27,166,77,146,158,231,83,111,229,122,60,211,133,230,220,105,92,41,55,46,245,40,244,
-                102,143,54,65,25,63,161,1,216,80,73,209,76,132,187,208,89,18,169,200,196,135,130,116,188,159,86,164,100,109,198,173,186,
-                3,64,52,217,226,250,124,123,5,202,38,147,118,126,255,82,85,212,207,206,59,227,47,16,58,17,182,189,28,42,
-                223,183,170,213,119,248,152,2,44,154,163,70,221,153,101,155,167,43,172,9,129,22,39,253,19,98,108,110,79,113,224,232,
-                178,185,112,104,218,246,97,228,251,34,242,193,238,210,144,12,191,179,162,241,81,51,145,235,249,14,239,107,
-                49,192,214,31,181,199,106,157,184,84,204,176,115,121,50,45,127,4,150,254,138,236,205,93,222,114,67,29,24,72,243,141,128,195,78,66,215,61,156,180
-            };
-            int[] perm = new int[512];
-            for (int i = 0; i < 512; i++)
-                perm[i] = p[i & 255];
-            return perm;
-        }
     }
 }

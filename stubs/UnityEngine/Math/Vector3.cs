@@ -151,11 +151,6 @@ namespace UnityEngine
             return onNormal * Dot(vector, onNormal) / num;
         }
 
-        public static Vector3 ProjectOnPlane(Vector3 vector, Vector3 planeNormal)
-        {
-            return vector - Project(vector, planeNormal);
-        }
-
         public static Vector3 ClampMagnitude(Vector3 vector, float maxLength)
         {
             if (vector.sqrMagnitude > maxLength * maxLength)

@@ -20,7 +20,6 @@ namespace UnityEngine
                 trueBools.Add(name);
         }
 
-        public bool GetBool(string name) { return trueBools.Contains(name); }
     }
 
     // Play, Pause and Stop set the state that isPlaying and isStopped report.

@@ -10,9 +10,6 @@ namespace UnityEngine
         public float fieldOfView = 60f;
         public float nearClipPlane = 0.3f;
         public float farClipPlane = 1000f;
-        public float depth;
-        public int cullingMask = -1;
-        public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
         public Rect rect = new Rect(0f, 0f, 1f, 1f);
 
         // The enabled camera, on an active object, whose object is tagged "MainCamera".
@@ -33,8 +30,6 @@ namespace UnityEngine
             set { rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
         }
 
-        public int pixelWidth { get { return (int)pixelRect.width; } }
-        public int pixelHeight { get { return (int)pixelRect.height; } }
         public float aspect { get { return pixelRect.width / pixelRect.height; } }
 
         // Half the height of the view, in world units, at the given distance in front of the camera.
@@ -50,29 +45,6 @@ namespace UnityEngine
             float x = (position.x - pixels.x - pixels.width * 0.5f) / (pixels.height * 0.5f) * halfHeight;
             float y = (position.y - pixels.y - pixels.height * 0.5f) / (pixels.height * 0.5f) * halfHeight;
             return transform.position + transform.rotation * new Vector3(x, y, position.z);
-        }
-
-        public Vector3 WorldToScreenPoint(Vector3 position)
-        {
-            Rect pixels = pixelRect;
-            Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
-            float halfHeight = HalfHeightAt(local.z);
-            float x = pixels.x + pixels.width * 0.5f + local.x / halfHeight * pixels.height * 0.5f;
-            float y = pixels.y + pixels.height * 0.5f + local.y / halfHeight * pixels.height * 0.5f;
-            return new Vector3(x, y, local.z);
-        }
-
-        public Vector3 ViewportToWorldPoint(Vector3 position)
-        {
-            Rect pixels = pixelRect;
-            return ScreenToWorldPoint(new Vector3(pixels.x + position.x * pixels.width, pixels.y + position.y * pixels.height, position.z));
-        }
-
-        public Vector3 WorldToViewportPoint(Vector3 position)
-        {
-            Rect pixels = pixelRect;
-            Vector3 screen = WorldToScreenPoint(position);
-            return new Vector3((screen.x - pixels.x) / pixels.width, (screen.y - pixels.y) / pixels.height, screen.z);
         }
 
         // From the near plane, along the camera's forward (orthographic) or away from its position (perspective).
