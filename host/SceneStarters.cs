@@ -19,7 +19,7 @@ public static class SceneStarters
 		{ "Tutorial2", () => Make("Tutorial2Manager", typeof(Tutorial2Manager), typeof(InputManager)) },
 		{ "hud", () => Make("HUD", typeof(HUDBehaviour)) },
 		{ "resultNormal", () => Make("ResultManager", typeof(ResultManager2), typeof(InputManager)) },
-		{ "PlotMachine", () => Make("PlotMachineRoot", typeof(PlotMachineManager)).transform.parent = new GameObject("Plotmachine").transform },
+		{ "PlotMachine", () => Make("PlotMachineManager", typeof(PlotMachineManager)).transform.parent = Child(Child(null, "Plotmachine"), "PlotMachineRoot") },
 		{ "ads", () => { AdsManager ads = Make("AdsManager", typeof(AdsManager)).GetComponent<AdsManager>(); ads.showAtStart = true; ads.useMaxDelay = true; } },
 		{ "cardCombined", () => Make("CardSceneManager", typeof(CardSceneManager)) },
 		{ "cardTestRoom", () => Make("CardHouse", typeof(CardHouseManager)) },
@@ -33,6 +33,12 @@ public static class SceneStarters
 		} else {
 			Debug.Log("Scene " + scene + " has no starter here.");
 		}
+	}
+
+	static Transform Child(Transform parent, string name) {
+		Transform child = new GameObject(name).transform;
+		child.parent = parent;
+		return child;
 	}
 
 	// The components are all in place before any of them wakes, as in a loaded scene.
