@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Turns the object about its local z axis between named states, one state at a time, and can
-/// chain to a next state when one finishes. Only targetRotation.z of a state is used.
+/// chain to a next state when one finishes. Only targetRotation.z of a state is used;
+/// StateRotator3D turns all three axes.
 /// </summary>
 public class StateRotator : MonoBehaviour {
     public RotationState[] rotationStates = new RotationState[0];
@@ -10,7 +11,7 @@ public class StateRotator : MonoBehaviour {
     internal bool isRotating;
     private float startTimer;
     private float rotateTime;
-    private float startAngle;
+    private Vector3 startRotation;
     public System.Action<string> OnStateEnd;
 
     void Awake() {
@@ -39,8 +40,8 @@ public class StateRotator : MonoBehaviour {
     void Rotate() {
         // rotateTime grows by rotationSpeed per second, so a speed of 2 finishes in half a second.
         rotateTime += currentState.rotationSpeed * Time.deltaTime;
-        currentState.currentRotation.z = Mathf.SmoothStep(startAngle, currentState.targetRotation.z, rotateTime);
-        ApplyAngle(currentState.currentRotation.z);
+        currentState.currentRotation = Blend(startRotation, currentState.targetRotation, rotateTime);
+        Apply(currentState.currentRotation);
         // OnStateEnd fires before the chained state starts.
         if (rotateTime >= 1f) {
             isRotating = false;
@@ -66,10 +67,9 @@ public class StateRotator : MonoBehaviour {
         if (currentState.name == state.name)
             return;
         // The new turn begins from wherever the previous one got to.
-        startAngle = currentState.currentRotation.z;
-        Vector3 current = currentState.currentRotation;
+        startRotation = currentState.currentRotation;
         currentState = state;
-        currentState.currentRotation = current;
+        currentState.currentRotation = startRotation;
         startTimer = 0f;
         rotateTime = 0f;
         isRotating = true;
@@ -86,18 +86,21 @@ public class StateRotator : MonoBehaviour {
                 rotateTime = 0f;
                 startTimer = 0f;
                 isRotating = false;
-                current.z = currentState.targetRotation.z;
-                currentState.currentRotation = current;
-                ApplyAngle(current.z);
+                currentState.currentRotation = Blend(current, currentState.targetRotation, 1f);
+                Apply(currentState.currentRotation);
             }
         }
     }
 
     /// <summary>
-    /// The x and y angles are kept.
+    /// The rotation at progress t of a turn; only z moves, the x and y angles are kept.
     /// </summary>
-    void ApplyAngle(float angle) {
+    protected virtual Vector3 Blend(Vector3 start, Vector3 target, float t) {
+        return new Vector3(start.x, start.y, Mathf.SmoothStep(start.z, target.z, t));
+    }
+
+    protected virtual void Apply(Vector3 rotation) {
         Vector3 euler = transform.localEulerAngles;
-        transform.localEulerAngles = new Vector3(euler.x, euler.y, angle);
+        transform.localEulerAngles = new Vector3(euler.x, euler.y, rotation.z);
     }
 }
