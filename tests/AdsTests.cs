@@ -26,7 +26,6 @@ public class AdsTests : World
 
 	[Fact]
 	public void ResultButtonsRouteThroughTheAdsSceneOnlyAfterTheAdPause() {
-		AdsTracking.Reset();
 		ResultScreen().OnNextAsteroidButton();
 		Assert.Equal("game", EngineLoop.LoadedScene);
 
@@ -40,7 +39,6 @@ public class AdsTests : World
 		GameDataAccess.AdsRemoved = true;
 		ResultScreen().OnNextAsteroidButton();
 		Assert.Equal("game", EngineLoop.LoadedScene);
-		AdsTracking.Reset();
 	}
 
 	[Fact]
@@ -68,8 +66,6 @@ public class AdsTests : World
 		Advertisement.StandInReady = true;
 		Advertisement.StandInResult = ShowResult.Finished;
 		resultManager.DoubleTheMoney();
-		Advertisement.StandInReady = false;
-		Advertisement.StandInResult = ShowResult.Failed;
 		Assert.Equal(ScoreCalculation.MoneyFromScore() + 600, Wallet.AccessWallet(this).Money);
 	}
 }

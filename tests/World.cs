@@ -1,12 +1,16 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
+using UnityEngine.Advertisements;
+using UnityEngine.Purchasing;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each test starts on an empty engine world with its own PlayerPrefs file and no listeners.
+/// Each test is a fresh run of the app: an empty engine world with its own PlayerPrefs file, no
+/// listeners, no store yet, and services that answer as they do by default.
 /// </summary>
 public abstract class World
 {
@@ -16,6 +20,13 @@ public abstract class World
 		EngineLoop.SceneStarter = SceneStarters.Start;
 		MessageSystem.CleanUp();
 		GameObjectPool.CleanUp();
+		foreach(string name in new[] { "m_StoreController", "m_StoreExtensionProvider" }) {
+			typeof(bwStoreController).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		}
+		StoreStandIn.NextPurchaseSucceeds = false;
+		Advertisement.StandInReady = false;
+		Advertisement.StandInResult = ShowResult.Failed;
+		AdsTracking.Reset();
 	}
 
 	/// <summary>

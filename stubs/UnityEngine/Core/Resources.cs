@@ -29,7 +29,14 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
+        // An untyped load gets the kind of asset its folder holds (materials and physics materials have their own), else a prefab.
+        static readonly Dictionary<string, Type> folderTypes = new Dictionary<string, Type> { { "Materials", typeof(Material) }, { "PhysicsMaterials", typeof(PhysicMaterial) } };
+
+        public static Object Load(string path)
+        {
+            Type type;
+            return Load(path, folderTypes.TryGetValue(path.Split('/')[0], out type) ? type : typeof(Object));
+        }
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 
         public static Object Load(string path, Type systemTypeInstance)
