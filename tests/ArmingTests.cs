@@ -10,19 +10,6 @@ public class ArmingTests : World
 		return go;
 	}
 
-	// The touch panel prefab as BombArmingWindow walks it: cover, four buttons with their sprites, texts and images.
-	static void BuildTouchPanel() {
-		GameObject panel = Resources.Load<GameObject>("Prefabs/GUI/Game/MinigamePanels/PanelTouch");
-		Child(panel, "BombArmingCover", typeof(MoveTransition));
-		for(int i = 1; i <= 4; i++) {
-			Child(Child(panel, "Button" + i, typeof(tk2dUIItem)), "Button" + i + "Sprite", typeof(tk2dSpriteAnimator));
-		}
-		Child(panel, "PasswordText", typeof(tk2dTextMesh));
-		Child(panel, "StartImage", typeof(tk2dSprite));
-		Child(panel, "DisplayImage", typeof(tk2dSprite));
-		Child(panel, "DisplayText", typeof(tk2dSprite));
-	}
-
 	static GameObject BombSlot() {
 		GameObject slot = new GameObject("BombSlot");
 		slot.SetActive(false);
@@ -39,7 +26,7 @@ public class ArmingTests : World
 
 	[Fact]
 	public void PlayingThePasswordBackArmsTheSlot() {
-		BuildTouchPanel();
+		GameScene.BuildTouchPanel();
 		GameObject window = new GameObject("BombArmingWindow");
 		window.SetActive(false);
 		window.AddComponent<MoveTransition>();

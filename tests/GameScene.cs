@@ -306,6 +306,14 @@ public static class GameScene
 		Make("PauseMenu/ButtonMuteMusic/Note", typeof(tk2dSprite));
 		Make("LevelInfo", typeof(MenuNavigator));
 
+		BuildTouchPanel();
+		Make("BombArmingWindow", typeof(MoveTransition), typeof(BombArmingWindow));
+
+		Activate("HUDCamera", "HUD", "PauseMenu", "LevelInfo", "BombArmingWindow");
+	}
+
+	// The touch panel prefab as BombArmingWindow walks it: cover, four buttons with their sprites, texts and images.
+	public static void BuildTouchPanel() {
 		GameObject panel = Resources.Load<GameObject>("Prefabs/GUI/Game/MinigamePanels/PanelTouch");
 		Child(panel, "BombArmingCover", typeof(MoveTransition));
 		for(int i = 1; i <= 4; i++) {
@@ -315,8 +323,5 @@ public static class GameScene
 		Child(panel, "StartImage", typeof(tk2dSprite));
 		Child(panel, "DisplayImage", typeof(tk2dSprite));
 		Child(panel, "DisplayText", typeof(tk2dSprite));
-		Make("BombArmingWindow", typeof(MoveTransition), typeof(BombArmingWindow));
-
-		Activate("HUDCamera", "HUD", "PauseMenu", "LevelInfo", "BombArmingWindow");
 	}
 }
