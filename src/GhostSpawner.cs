@@ -11,7 +11,7 @@ public class GhostSpawner : MonoBehaviour
 	void Awake()
 	{
 		// A player-release message forces a spawn whether or not the proximity roll passed.
-		MessageSystem.AddListener("PlayerRelesead", SpawnGhost);
+		MessageSystem.AddListener("PlayerReleased", SpawnGhost);
 
 		// The spawn roll happens once in Awake; a spawnChance of 1 always spawns.
 		if(Random.value <= spawnChance)

@@ -177,4 +177,23 @@ public class EnemyTests : World
 		EngineLoop.Run(30);
 		Assert.False(mine.gameObject.activeSelf);
 	}
+
+	[Fact]
+	public void GhostsSpawnOnceTheAstronautIsNearOrReleased() {
+		GhostSpawner near = new GameObject("NearSpawner").AddComponent<GhostSpawner>();
+		near.transform.position = new Vector3(10f, 0f, 0f);
+		GameObject astronaut = new GameObject("Astronaut");
+		EngineLoop.Run(2);
+		Assert.Null(GameObject.Find("Ghost(Clone)"));
+
+		astronaut.transform.position = new Vector3(8f, 0f, 0f);
+		EngineLoop.Run(2);
+		Assert.Equal(new Vector3(11f, 0f, 0f), GameObject.Find("Ghost(Clone)").transform.position);
+		Object.Destroy(GameObject.Find("Ghost(Clone)"));
+		EngineLoop.Run(2);
+		Assert.Null(GameObject.Find("Ghost(Clone)"));
+
+		MessageSystem.Broadcast("PlayerReleased");
+		Assert.NotNull(GameObject.Find("Ghost(Clone)"));
+	}
 }
