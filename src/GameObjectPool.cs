@@ -11,43 +11,23 @@ public static class GameObjectPool
 	private static int nextPoolID = 0;
 
 	public static GameObjectPoolHandle SetUpPool(string resourcesPath) {
-		PoolInfo info = new PoolInfo();
-		info.prefabPath = resourcesPath;
-		return SetUpPool(info, null);
+		return SetUpPool(new PoolInfo { prefabPath = resourcesPath }, null);
 	}
 
 	public static GameObjectPoolHandle SetUpPool(GameObject prefab) {
-		PoolInfo info = new PoolInfo();
-		info.prefab = prefab;
-		return SetUpPool(info, null);
+		return SetUpPool(new PoolInfo { prefab = prefab }, null);
 	}
 
 	public static GameObjectPoolHandle SetUpPool(GameObject prefab, int startAmount, int increaseAmount) {
-		PoolInfo info = new PoolInfo();
-		info.prefab = prefab;
-		info.startAmount = startAmount;
-		info.increaseAmount = increaseAmount;
-		return SetUpPool(info, null);
+		return SetUpPool(new PoolInfo { prefab = prefab, startAmount = startAmount, increaseAmount = increaseAmount }, null);
 	}
 
 	public static GameObjectPoolHandle SetUpPool(string resourcesPath, int startAmount, int increaseAmount, bool isHardLimited, int hardLimit, Transform parent) {
-		PoolInfo info = new PoolInfo();
-		info.prefabPath = resourcesPath;
-		info.startAmount = startAmount;
-		info.increaseAmount = increaseAmount;
-		info.isHardLimited = isHardLimited;
-		info.hardLimit = hardLimit;
-		return SetUpPool(info, parent);
+		return SetUpPool(new PoolInfo { prefabPath = resourcesPath, startAmount = startAmount, increaseAmount = increaseAmount, isHardLimited = isHardLimited, hardLimit = hardLimit }, parent);
 	}
 
 	public static GameObjectPoolHandle SetUpPool(GameObject prefab, int startAmount, int increaseAmount, bool isHardLimited, int hardLimit, Transform parent) {
-		PoolInfo info = new PoolInfo();
-		info.prefab = prefab;
-		info.startAmount = startAmount;
-		info.increaseAmount = increaseAmount;
-		info.isHardLimited = isHardLimited;
-		info.hardLimit = hardLimit;
-		return SetUpPool(info, parent);
+		return SetUpPool(new PoolInfo { prefab = prefab, startAmount = startAmount, increaseAmount = increaseAmount, isHardLimited = isHardLimited, hardLimit = hardLimit }, parent);
 	}
 
 	/// <summary>
