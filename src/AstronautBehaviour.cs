@@ -450,12 +450,12 @@ public class AstronautBehaviour : EntityBase, IInputReceiver
             HandleHover(controls);
 
             // Only these fields are recorded and only while control is allowed, so press edges
-            // compare against the last accepted input. buttonArmBomb is never stored here, so its
-            // edge check compares against its default value.
+            // compare against the last accepted input.
             previousControls.axis = controls.axis;
             previousControls.buttonAttackEject = controls.buttonAttackEject;
             previousControls.buttonJumpThrottle = controls.buttonJumpThrottle;
             previousControls.buttonDetonate = controls.buttonDetonate;
+            previousControls.buttonArmBomb = controls.buttonArmBomb;
         }
     }
 

@@ -46,8 +46,9 @@ public class AudioSliderBehaviour : MenuNavigatorTrack {
                 SettingsDataAccess.SoundVolume = slider.Value;
                 break;
             case SliderType.MUSIC:
-                MessageSystem.Broadcast<float>("SetMusicVolume", slider.Value);
+                // Saved first: music tracks scale by the saved volume, so 1 is the new level.
                 SettingsDataAccess.MusicVolume = slider.Value;
+                MessageSystem.Broadcast<float>("SetMusicVolume", 1f);
                 break;
             case SliderType.MASTER:
                 MessageSystem.Broadcast<float>("SetMasterVolume", slider.Value);

@@ -434,9 +434,6 @@ public static class GameDataAccess
 			CapsuleEagleUnlocked = true;
 			StatDataAccess.StoreStat(CardType.EAGLE,1);
 		}
-		// Tokens are always cleared afterwards, so progress toward the next vehicle does not carry
-		// over between calls.
-		VehicleToken = 0;
 	}
 	
 	// Did the player pay for the game?

@@ -319,7 +319,7 @@ public class GameManager : MonoBehaviour, IInputReceiver
 
         MessageSystem.Broadcast<float>("SetMasterVolume", SettingsDataAccess.MasterVolume);
         MessageSystem.Broadcast<float>("SetSoundVolume", SettingsDataAccess.SoundVolume);
-        MessageSystem.Broadcast<float>("SetMusicVolume", SettingsDataAccess.MusicVolume);
+        MessageSystem.Broadcast<float>("SetMusicVolume", 1f);
 
         // Wired after SetActive(false). FindChild on the transform still reaches children of an
         // inactive object.

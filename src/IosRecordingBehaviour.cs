@@ -24,9 +24,18 @@ public class IosRecordingBehaviour : MonoBehaviour
     public static bool StreamingMode
     {
         get { return instance == null ? false : instance.streamingMode; }
-        // The setter ignores its value, so assigning StreamingMode never changes the mode; only
-        // the inspector field streamingMode does.
-        set { }
+        set
+        {
+            if(instance == null)
+                return;
+            instance.streamingMode = value;
+            if(value)
+                instance.OnAction = () => instance.StartSetupStreaming();
+            else
+                instance.OnAction = () => instance.StartRecording();
+            if(OnModeChange != null)
+                OnModeChange(value);
+        }
     }
 
     public bool IsRecording { get { return isRecording;} }
@@ -57,8 +66,8 @@ public class IosRecordingBehaviour : MonoBehaviour
         UnityReplayKit.Instance.BroadcastServiceSelectionFailed = (err) => ServiceSelectionFailed(err);
         UnityReplayKit.Instance.BroadcastServiceSelected = () => ServiceSelectionSuccess();
 
-        // The first press depends on the mode at Start; changing streamingMode later does not
-        // rebind OnAction until a stop or failure callback runs.
+        // The first press depends on the mode at Start; StreamingMode rebinds it when the mode
+        // changes.
         if(streamingMode)
             OnAction = () => StartSetupStreaming();
         else

@@ -178,7 +178,7 @@ public class LevelBehaviour2 : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Instantiates every GROUND blueprint at its node, files it under a scene parent by type and
+	/// Instantiates every OBJECT_POSITION blueprint at its node, files it under a scene parent by type and
 	/// counts bomb slots, enemies, hazards and Plotnium. Blueprints of other space types are
 	/// skipped here.
 	/// </summary>

@@ -193,7 +193,7 @@ public class LevelBehaviourTestScene : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Spawns every LAND blueprint at its node. Every holder resolves to the same "Objects"
+	/// Spawns every OBJECT_POSITION blueprint at its node. Every holder resolves to the same "Objects"
 	/// transform, so the typed holders all point there.
 	/// </summary>
 	public void CreateObjects(LevelBlueprint levelBlueprint)

@@ -96,7 +96,7 @@ public class MenuManager : MonoBehaviour
 
 		GameDataAccess.CheckVehicleUnlock();
 		Wallet wallet = Wallet.AccessWallet(this);
-		// A negative balance is topped up by 20000, so a wallet at -500 ends at 19500.
+		// AddMoney resets a negative balance to 0 first, so a wallet at -500 ends at 20000.
 		if (wallet.Money < 0) {
 			wallet.AddMoney(20000);
 		}
@@ -183,7 +183,8 @@ public class MenuManager : MonoBehaviour
 		// Master volume is actually a multiplicator (float factor) and is used in the very end to modify the gain of the audiosource directly
 		MessageSystem.Broadcast<float>("SetMasterVolume", SettingsDataAccess.MasterVolume);
 		MessageSystem.Broadcast<float>("SetSoundVolume", SettingsDataAccess.SoundVolume);
-		MessageSystem.Broadcast<float>("SetMusicVolume", SettingsDataAccess.MusicVolume);
+		// Music tracks scale by the saved music volume, so 1 plays at that volume.
+		MessageSystem.Broadcast<float>("SetMusicVolume", 1f);
 
 		// If the splash has already been shown, it is hidden and SplashEnd runs at once. Otherwise
 		// SplashEnd waits for the splash's end event.
@@ -429,8 +430,8 @@ public class MenuManager : MonoBehaviour
 		StartGameTransition();
 		MessageSystem.Broadcast<AudioClip, float, float>("PlaySound", gameStartClip, 1f, 1f);
 
-		// Unlike a new game, continue resumes whichever tutorial is still unfinished, and tutorial
-		// 1's checkpoint is kept.
+		// Like a new game, continue resumes whichever tutorial is still unfinished; only continue
+		// keeps tutorial 1's checkpoint.
 		if (!GameDataAccess.Tutorial1Completed) {
 			cam.GetComponent<StateMover>().OnStateEnd += LoadTutotial1;
 		}

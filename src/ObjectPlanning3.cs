@@ -385,9 +385,8 @@ public static class ObjectPlanning3 {
 						minDist = dist;
 					}
 				}
-				// bestDist is never updated, so ind ends on the last shape that has any positive
-				// distance.
 				if(minDist < bestDist) {
+					bestDist = minDist;
 					ind = w;
 				}
 			}
@@ -492,6 +491,7 @@ public static class ObjectPlanning3 {
 		foreach(Shape sh in levelBlueprint.shapes) {
 			foreach(Node n in sh.nodes) {
 				foreach(GameObjectBlueprint g in n.goBlueprints) {
+					if(g.spaceType != SpaceType.OBJECT_POSITION) continue;
 					if(g.type == GameObjectTypes2.STATIC_ENEMY) {
 						createdStaticEnemies++;
 						ctr++;

@@ -15,8 +15,6 @@ public static class SettingsDataAccess
         if (!PlayerPrefs.HasKey("SDController"))
             Controller = 0;
 
-        Controller = 0;
-
         // On an Android TV the controller setting is set to 2 every time the class initialises.
         if (IsAndroidTv())
             Controller = 2;

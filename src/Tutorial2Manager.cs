@@ -318,7 +318,7 @@ public class Tutorial2Manager : MonoBehaviour, IInputReceiver
         MessageSystem.Broadcast("SetButtons", settingsData);
         MessageSystem.Broadcast("SetMasterVolume", settingsData.masterVolume);
 		MessageSystem.Broadcast ("SetSoundVolume", settingsData.soundVolume);
-		MessageSystem.Broadcast ("SetMusicVolume", settingsData.musicVolume);
+		MessageSystem.Broadcast ("SetMusicVolume", 1f);
 
         pauseMenu.transform.FindChild("ButtonMuteMusic").GetComponent<tk2dUIItem>().OnUp += OnPauseMuteMusic;
         

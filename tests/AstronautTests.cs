@@ -115,5 +115,13 @@ public class AstronautTests : World
 		Assert.True(motor.controlJump);
 		astronaut.HandleControls(new ControlState());
 		Assert.Equal(0f, motor.ControlAxis);
+
+		// A held arm button asks to arm once, on its press.
+		int attempts = 0;
+		MessageSystem.AddListener<GameObject>("AttemptArming", go => attempts++);
+		for(int i = 0; i < 3; i++) {
+			astronaut.HandleControls(new ControlState { buttonArmBomb = true });
+		}
+		Assert.Equal(1, attempts);
 	}
 }

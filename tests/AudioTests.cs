@@ -121,4 +121,55 @@ public class AudioTests : World
 		Assert.Equal(2, stops);
 		IosRecordingBehaviour.OnStopRecording = null;
 	}
+
+	[Fact]
+	public void TheModeToggleChangesWhatTheRecordButtonStarts() {
+		int stops = 0;
+		IosRecordingBehaviour.OnStopRecording = () => stops++;
+		IosRecordingBehaviour recorder = Recorder(false);
+		GameObject go = new GameObject("RecordingType");
+		tk2dUIToggleButton toggle = go.AddComponent<tk2dUIToggleButton>();
+		RecordingModeSetter setter = go.AddComponent<RecordingModeSetter>();
+		EngineLoop.Frame();
+		toggle.IsOn = true;
+		setter.SetRecordingMode(toggle);
+		Assert.True(IosRecordingBehaviour.StreamingMode && toggle.IsOn);
+		recorder.Action();
+		EngineLoop.Run(2);
+		Assert.Equal(0, stops);
+
+		IosRecordingBehaviour.StreamingMode = false;
+		Assert.False(toggle.IsOn);
+		recorder.Action();
+		EngineLoop.Run(2);
+		Assert.Equal(1, stops);
+		Object.Destroy(go);
+		IosRecordingBehaviour.OnStopRecording = null;
+	}
+
+	[Fact]
+	public void TheMusicSliderSetsThePlayingMusicToItsValue() {
+		SettingsDataAccess.MusicVolume = 0.5f;
+		GameObject go = AudioObject();
+		AudioClip song = new AudioClip { name = "Music4" };
+		MessageSystem.Broadcast<AudioClip, bool>("PlayMusic", song, true);
+		MessageSystem.Broadcast<float>("SetMusicVolume", 1f);
+		EngineLoop.Run(200);
+		AudioSource source = SourceOf(go, song);
+		Assert.Equal(0.5f, source.volume, 3);
+
+		GameObject sliderObject = new GameObject("MusicSlider");
+		tk2dUIScrollbar scrollbar = sliderObject.AddComponent<tk2dUIScrollbar>();
+		AudioSliderBehaviour slider = sliderObject.AddComponent<AudioSliderBehaviour>();
+		slider.slider = scrollbar;
+		slider.sliderType = AudioSliderBehaviour.SliderType.MUSIC;
+		EngineLoop.Frame();
+		scrollbar.Value = 0.2f;
+		EngineLoop.Run(200);
+		Assert.Equal(0.2f, source.volume, 3);
+		scrollbar.Value = 0.8f;
+		EngineLoop.Run(200);
+		Assert.Equal(0.8f, source.volume, 3);
+		Assert.Equal(0.8f, SettingsDataAccess.MusicVolume);
+	}
 }

@@ -72,7 +72,7 @@ public class DataAccessTests : World
 		Assert.False(GameDataAccess.IsVehicleUnlocked(GameDataAccess.VehicleType.BOMMER));
 		Assert.Equal(1, StatDataAccess.RetrieveStat(CardType.BUSS));
 		Assert.Equal(0, StatDataAccess.RetrieveStat(CardType.BOMBER));
-		Assert.Equal(0, GameDataAccess.VehicleToken);
+		Assert.Equal(12, GameDataAccess.VehicleToken);
 
 		GameDataAccess.VehicleToken = 50;
 		GameDataAccess.CheckVehicleUnlock();

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -33,6 +35,19 @@ public class LevelTests : World
 		Assert.Equal(0.25f, CampaignDataAccess.Difficulty);
 		Assert.True(first.spawnInTrac);
 		Assert.Contains(first.shapes.SelectMany(s => s.nodes).SelectMany(n => n.goBlueprints), g => g.type == GameObjectTypes2.BOMBSLOT && g.spaceType == SpaceType.OBJECT_POSITION);
+	}
+
+	[Fact]
+	public void PlanningCountsOnlySpawnedEnemiesAndPutsBombsNearThePlacedOnes() {
+		LevelBlueprint plan = Plan(13579, 11);
+		int spawned = plan.shapes.SelectMany(s => s.nodes).SelectMany(n => n.goBlueprints).Count(g => g.spaceType == SpaceType.OBJECT_POSITION
+			&& (g.type == GameObjectTypes2.STATIC_ENEMY || g.type == GameObjectTypes2.DYNAMIC_ENEMY));
+		Assert.True(spawned > 0);
+		Assert.Equal(spawned, LevelDataAccess.CreatedEnemiesAmount);
+
+		Shape placed = new Shape(), far = new Shape { centroid = new Vector2(9, 0) }, near = new Shape { centroid = new Vector2(1, 0) }, middle = new Shape { centroid = new Vector2(5, 0) };
+		MethodInfo next = typeof(ObjectPlanning3).GetMethod("CalculateBestNextShapeForBomb", BindingFlags.NonPublic | BindingFlags.Static);
+		Assert.Same(near, next.Invoke(null, new object[] { new List<Shape> { far, near, middle }, new List<Shape> { placed } }));
 	}
 
 	[Fact]

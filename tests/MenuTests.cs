@@ -301,7 +301,7 @@ public class MenuTests : World
 		Assert.Equal("S", binder.textMesh.text);
 
 		scrollbar.Value = 0.4f;
-		Assert.Equal(0.4f, broadcast);
+		Assert.Equal(1f, broadcast);
 		Assert.Null(slider.RIGHT);
 		Assert.Equal(0.5f, SettingsDataAccess.MusicVolume, 4);
 
