@@ -225,13 +225,6 @@ namespace UnityEngine
             return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
         }
 
-        // Angle in degrees between two rotations, 0..180.
-        public static float Angle(Quaternion a, Quaternion b)
-        {
-            float dot = Dot(a, b);
-            return (float)Math.Acos(Mathf.Min(Mathf.Abs(dot), 1f)) * 2f * Mathf.Rad2Deg;
-        }
-
         public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
         {
             return LerpUnclamped(a, b, Mathf.Clamp01(t));
@@ -243,39 +236,6 @@ namespace UnityEngine
                 b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
             Quaternion q = new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t);
             return Normalized(q);
-        }
-
-        public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-        {
-            return SlerpUnclamped(a, b, Mathf.Clamp01(t));
-        }
-
-        public static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
-        {
-            a = Normalized(a);
-            b = Normalized(b);
-            double cos = Dot(a, b);
-            if (cos < 0)
-            {
-                b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-                cos = -cos;
-            }
-            if (cos > 0.9995)
-                return LerpUnclamped(a, b, t);
-            double theta = Math.Acos(Math.Min(cos, 1.0));
-            double sin = Math.Sin(theta);
-            float wa = (float)(Math.Sin((1 - t) * theta) / sin);
-            float wb = (float)(Math.Sin(t * theta) / sin);
-            return Normalized(new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb));
-        }
-
-        public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
-        {
-            float angle = Angle(from, to);
-            if (angle == 0f)
-                return to;
-            float t = Mathf.Min(1f, maxDegreesDelta / angle);
-            return SlerpUnclamped(from, to, t);
         }
 
         static Quaternion Normalized(Quaternion q)

@@ -124,11 +124,6 @@ namespace UnityEngine
             return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
         }
 
-        public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t)
-        {
-            return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
-        }
-
         public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
         {
             Vector3 a = target - current;
@@ -136,11 +131,6 @@ namespace UnityEngine
             if (mag <= maxDistanceDelta || mag == 0f)
                 return target;
             return current + a / mag * maxDistanceDelta;
-        }
-
-        public static Vector3 Reflect(Vector3 inDirection, Vector3 inNormal)
-        {
-            return -2f * Dot(inNormal, inDirection) * inNormal + inDirection;
         }
 
         public static Vector3 Project(Vector3 vector, Vector3 onNormal)
@@ -168,28 +158,6 @@ namespace UnityEngine
             return new Vector3(Mathf.Max(lhs.x, rhs.x), Mathf.Max(lhs.y, rhs.y), Mathf.Max(lhs.z, rhs.z));
         }
 
-        public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
-        {
-            smoothTime = Mathf.Max(0.0001f, smoothTime);
-            float omega = 2f / smoothTime;
-            float x = omega * deltaTime;
-            float exp = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
-            Vector3 change = current - target;
-            Vector3 originalTo = target;
-            float maxLength = maxSpeed * smoothTime;
-            change = ClampMagnitude(change, maxLength);
-            target = current - change;
-            Vector3 temp = (currentVelocity + omega * change) * deltaTime;
-            currentVelocity = (currentVelocity - omega * temp) * exp;
-            Vector3 output = target + (change + temp) * exp;
-            if (Dot(originalTo - current, output - originalTo) > 0f)
-            {
-                output = originalTo;
-                currentVelocity = (output - originalTo) / deltaTime;
-            }
-            return output;
-        }
-
         // Turns the direction of current towards target by at most maxRadiansDelta and moves its
         // length towards target's by at most maxMagnitudeDelta.
         public static Vector3 RotateTowards(Vector3 current, Vector3 target, float maxRadiansDelta, float maxMagnitudeDelta)
@@ -215,31 +183,6 @@ namespace UnityEngine
                 return (q * currentDir).normalized * newMag;
             }
             return MoveTowards(current, target, maxMagnitudeDelta);
-        }
-
-        // Interpolates the direction along the arc and the length linearly.
-        public static Vector3 Slerp(Vector3 a, Vector3 b, float t)
-        {
-            return SlerpUnclamped(a, b, Mathf.Clamp01(t));
-        }
-
-        public static Vector3 SlerpUnclamped(Vector3 a, Vector3 b, float t)
-        {
-            float aMag = a.magnitude;
-            float bMag = b.magnitude;
-            if (aMag < kEpsilon || bMag < kEpsilon)
-                return LerpUnclamped(a, b, t);
-            Vector3 aDir = a / aMag;
-            Vector3 bDir = b / bMag;
-            float angle = Mathf.Acos(Mathf.Clamp(Dot(aDir, bDir), -1f, 1f));
-            float mag = aMag + (bMag - aMag) * t;
-            if (angle < 1E-06f)
-                return LerpUnclamped(aDir, bDir, t).normalized * mag;
-            Vector3 axis = Cross(aDir, bDir);
-            if (axis.sqrMagnitude < 1E-12f)
-                axis = Cross(aDir, Mathf.Abs(aDir.x) < 0.9f ? right : up);
-            Quaternion q = Quaternion.AngleAxis(angle * t * Mathf.Rad2Deg, axis);
-            return (q * aDir).normalized * mag;
         }
 
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }

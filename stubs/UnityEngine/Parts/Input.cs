@@ -386,8 +386,6 @@ namespace UnityEngine
         }
 
         public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
-        public static void SetMousePosition(Vector3 position) { mousePosition = position; }
-        public static void SetTouches(Touch[] touches) { touchList = (Touch[])touches.Clone(); }
 
         // Ends a frame: what is held now is what the next frame's Down and Up compare with.
         public static void EndFrame()
