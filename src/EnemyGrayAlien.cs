@@ -116,8 +116,10 @@ public class EnemyGrayAlien : EntityBase {
 		if(!isDead){
 			characterMotor.ControlAxis = 0f;
 			characterMotor.controlJump = false;
-			// Clearing the state stops AI input while hurt.
+			// Clearing the state stops AI input while hurt; the idle state returns when the clip ends.
 			stateMachine.ChangeActionState(null);
+			animator.Play("GreyHurt");
+			animator.AnimationCompleted = HurtAnimationCompleted;
 		}
 	}
 	

@@ -98,6 +98,21 @@ public class EnemyTests : World
 	}
 
 	[Fact]
+	public void AGreyAlienHitButNotKilledFleesAgain() {
+		EnemyGrayAlien alien = GreyAlien("GreyAlien");
+		CharacterMotor3 motor = alien.GetComponent<CharacterMotor3>();
+		GameObject astronaut = new GameObject("Astronaut");
+		astronaut.transform.position = new Vector3(2f, 0f, 0f);
+		EngineLoop.Run(40);
+		Strike(alien, astronaut, Alliance.GOOD, 1, DamageType.GENERAL);
+		Assert.Equal(4, alien.Health);
+
+		astronaut.transform.position = new Vector3(-2f, 0f, 0f);
+		EngineLoop.Run(40);
+		Assert.Equal(1f, motor.ControlAxis);
+	}
+
+	[Fact]
 	public void AKeyBreaksTheLockOfItsTag() {
 		Application.LoadLevel("game");
 		GameObject broken = null;
