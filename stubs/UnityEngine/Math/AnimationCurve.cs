@@ -12,14 +12,6 @@ namespace UnityEngine
         float m_InTangent;
         float m_OutTangent;
 
-        public Keyframe(float time, float value)
-        {
-            m_Time = time;
-            m_Value = value;
-            m_InTangent = 0f;
-            m_OutTangent = 0f;
-        }
-
         public Keyframe(float time, float value, float inTangent, float outTangent)
         {
             m_Time = time;
@@ -28,10 +20,10 @@ namespace UnityEngine
             m_OutTangent = outTangent;
         }
 
-        public float time { get { return m_Time; } set { m_Time = value; } }
-        public float value { get { return m_Value; } set { m_Value = value; } }
-        public float inTangent { get { return m_InTangent; } set { m_InTangent = value; } }
-        public float outTangent { get { return m_OutTangent; } set { m_OutTangent = value; } }
+        public float time { get { return m_Time; } }
+        public float value { get { return m_Value; } }
+        public float inTangent { get { return m_InTangent; } }
+        public float outTangent { get { return m_OutTangent; } }
     }
 
     public class AnimationCurve
@@ -42,10 +34,6 @@ namespace UnityEngine
         public AnimationCurve(params Keyframe[] keys)
         {
             this.keys = keys;
-        }
-
-        public AnimationCurve()
-        {
         }
 
         // A copy of the keys; assigning replaces them all.
@@ -62,8 +50,6 @@ namespace UnityEngine
         }
 
         public int length { get { return m_Keys.Count; } }
-
-        public Keyframe this[int index] { get { return m_Keys[index]; } }
 
         public float Evaluate(float time)
         {
@@ -102,53 +88,6 @@ namespace UnityEngine
             float c = t3 - t2;
             float d = -2f * t3 + 3f * t2;
             return a * k0.value + b * m0 + c * m1 + d * k1.value;
-        }
-
-        // Adds a key with smooth tangents computed from its neighbours; -1 when a key already sits at that time.
-        public int AddKey(float time, float value)
-        {
-            int index = AddKey(new Keyframe(time, value));
-            if (index >= 0)
-                SmoothTangents(index);
-            return index;
-        }
-
-        public int AddKey(Keyframe key)
-        {
-            int index = 0;
-            while (index < m_Keys.Count && m_Keys[index].time < key.time)
-                index++;
-            if (index < m_Keys.Count && m_Keys[index].time == key.time)
-                return -1;
-            m_Keys.Insert(index, key);
-            return index;
-        }
-
-        void SmoothTangents(int index)
-        {
-            Keyframe key = m_Keys[index];
-            float tangent = 0f;
-            bool hasPrev = index > 0;
-            bool hasNext = index < m_Keys.Count - 1;
-            if (hasPrev && hasNext)
-            {
-                Keyframe prev = m_Keys[index - 1];
-                Keyframe next = m_Keys[index + 1];
-                tangent = (next.value - prev.value) / (next.time - prev.time);
-            }
-            else if (hasPrev)
-            {
-                Keyframe prev = m_Keys[index - 1];
-                tangent = (key.value - prev.value) / (key.time - prev.time);
-            }
-            else if (hasNext)
-            {
-                Keyframe next = m_Keys[index + 1];
-                tangent = (next.value - key.value) / (next.time - key.time);
-            }
-            key.inTangent = tangent;
-            key.outTangent = tangent;
-            m_Keys[index] = key;
         }
 
         public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
