@@ -21,7 +21,7 @@ public class ActionStateGrayCopGlobal : AbstractActionState<EnemyGrayCop> {
 	
 	public override void StateUpdate(EnemyGrayCop context){
 		// COUGH
-		if(context.stateMachine.CurrentState.GetType() != typeof(ActionStateGrayCopCoughing)){
+		if(!(context.stateMachine.CurrentState is ActionStateGrayCopCoughing)){
 			context.coughTimer += context.aiTick;
 			if (context.coughTimer > context.coughingDelay) {
 				context.coughTimer = 0f;

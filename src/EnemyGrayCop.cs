@@ -291,7 +291,6 @@ public class EnemyGrayCop : EntityBase {
 		debugTextbox.text = "H: " + Health;
 	}
 	
-	//this is now not working witj gun because need to know animation pos
 	protected override void ReactDamage(DamageData dData){
 		base.ReactDamage(dData);
 		if(!isDead){
@@ -299,8 +298,10 @@ public class EnemyGrayCop : EntityBase {
 
 			// KILL CONTROLS
 			characterMotor.controlJump = false;
-			// Clearing the action state stops movement; the global state keeps running.
+			// Clearing the action state stops movement; the global state keeps running and the idle
+			// state returns when the hurt clip ends.
 			stateMachine.ChangeActionState(null);
+			animator.Play("GreyHurt");
 
 		}
 	}

@@ -149,6 +149,7 @@ public class EnemyRocketReptilian : EntityBase
 	}
 	private void HurtAnimationEnd(tk2dSpriteAnimator anim, tk2dSpriteAnimationClip clip)
 	{
+		animator.AnimationCompleted = null;
 		// The hurt clip ending returns the enemy to idle with the cooldown reset, so it must wait
 		// for a fresh allowance before firing.
 		stateMachine.ChangeActionState(ActionStateRocketRepIdle.GetInstance());

@@ -209,6 +209,7 @@ public class EnemySparkCannon : EntityBase
 
 	internal void EndAttack(tk2dSpriteAnimator anim, tk2dSpriteAnimationClip clip)
 	{
+		animator.AnimationCompleted = null;
 		delayTimer.Start();
 		animator.Play("SparkCannonIdle");
 	}

@@ -113,6 +113,58 @@ public class EnemyTests : World
 	}
 
 	[Fact]
+	public void AGreyCopHitButNotKilledIsIdleAgainOnceItsHurtClipEnds() {
+		System.IO.StringWriter log = Prefab.Log();
+		GameObject go = Prefab.Make("GreyCop", typeof(Rigidbody), typeof(AudioSource), typeof(CharacterMotor3));
+		new GameObject("DebugTextbox").AddComponent<tk2dTextMesh>().transform.parent = go.transform;
+		new GameObject("HurtBox").AddComponent<HurtBox>().transform.parent = go.transform;
+		GameObject visibility = Prefab.Child(go, "Visibility", typeof(VisibilityTrigger));
+		Prefab.Child(Prefab.Child(Prefab.Child(go, "Sprite"), "hat"), "CopHat");
+		EnemyGrayCop cop = go.AddComponent<EnemyGrayCop>();
+		cop.animator = Prefab.Child(go, "Body", typeof(tk2dSpriteAnimator)).GetComponent<tk2dSpriteAnimator>();
+		cop.gunSprite = Prefab.Child(Prefab.Child(go, "GunJoint"), "Gun", typeof(tk2dSpriteAnimator)).GetComponent<tk2dSpriteAnimator>();
+		cop.damageFlags = DamageType.GENERAL;
+		go.SetActive(true);
+		GameObject astronaut = new GameObject("Astronaut");
+		astronaut.transform.position = new Vector3(2f, 0f, 0f);
+		EngineLoop.Frame();
+		visibility.SendMessage("OnBecameVisible");
+		EngineLoop.Run(20);
+
+		Strike(cop, astronaut, Alliance.GOOD, 1, DamageType.GENERAL);
+		Assert.Equal(4, cop.Health);
+		astronaut.transform.position = new Vector3(10f, 0f, 0f);
+		EngineLoop.Run(40);
+		Assert.IsType<ActionStateGrayCopIdle>(cop.stateMachine.CurrentState);
+		Prefab.NoExceptions(log);
+	}
+
+	[Fact]
+	public void ARocketReptilianHitAndRecoveredKeepsFiringOnceItsWindupEnds() {
+		GameObject go = Prefab.Make("RocketReptilian", typeof(Rigidbody), typeof(AudioSource), typeof(CharacterMotor3), typeof(tk2dSpriteAnimator));
+		new GameObject("DebugTextbox").AddComponent<tk2dTextMesh>().transform.parent = go.transform;
+		new GameObject("HurtBox").AddComponent<HurtBox>().transform.parent = go.transform;
+		EnemyRocketReptilian reptilian = go.AddComponent<EnemyRocketReptilian>();
+		Prefab.Fill(reptilian, 1);
+		reptilian.damageFlags = DamageType.GENERAL;
+		go.SetActive(true);
+		GameObject astronaut = new GameObject("Astronaut");
+		astronaut.transform.position = new Vector3(5f, 0f, 0f);
+		EngineLoop.Frame();
+		go.SendMessage("OnBecameVisible");
+		EngineLoop.Run(20);
+
+		Strike(reptilian, astronaut, Alliance.GOOD, 1, DamageType.GENERAL);
+		Assert.Equal(4, reptilian.Health);
+		EngineLoop.Run(40);
+		Assert.IsType<ActionStateRocketRepFire>(reptilian.stateMachine.CurrentState);
+		for(int frame = 0; frame < 60; frame++) {
+			EngineLoop.Frame();
+			Assert.IsType<ActionStateRocketRepFire>(reptilian.stateMachine.CurrentState);
+		}
+	}
+
+	[Fact]
 	public void AKeyBreaksTheLockOfItsTag() {
 		Application.LoadLevel("game");
 		GameObject broken = null;
