@@ -64,6 +64,7 @@ public class CapsuleBomberBehaviour : AbstractVehicle {
 
         useInvincibility = true;
         MAX_HEALTH = 4;
+        MaxHealt = MAX_HEALTH;
 
         MessageSystem.AddListener("GameStateBriefingEnter", GameStateBriefingEnter);
         MessageSystem.AddListener("PlayerReleased", OnPlayerRelease);

@@ -28,6 +28,7 @@ public class CapsuleBussBehaviour : CapsuleBehaviour
     {
         base.Awake();
         MAX_HEALTH = 4;
+        MaxHealt = MAX_HEALTH;
 
         this.passengerSprite = transform.FindChild("PassengerSprite").gameObject;
         this.leftLegSprite = transform.FindChild("LeftLeg/LegLeftSprite").gameObject;

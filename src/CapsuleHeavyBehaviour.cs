@@ -14,6 +14,7 @@ public class CapsuleHeavyBehaviour: CapsuleBehaviour
     { 
         base.Awake();
         MAX_HEALTH = 5;
+        MaxHealt = MAX_HEALTH;
         legRetractPosition = -117f;
 
         doorRotator = transform.FindChild("Door").gameObject.GetComponent<StateRotator3D>();

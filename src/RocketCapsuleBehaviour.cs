@@ -455,6 +455,7 @@ public class RocketCapsuleBehaviour : AbstractVehicle
 	/// <param name="maxHealth">Max health.</param>
 	public void SetMaxHealth(int maxHealth){
 		// Health is refilled to the new maximum.
+		MAX_HEALTH = maxHealth;
 		MaxHealt = maxHealth;
 		Health = MaxHealt;
 	}

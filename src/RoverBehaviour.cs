@@ -414,7 +414,7 @@ public class RoverBehaviour : AbstractVehicle
             HandBrake(true);
             if (handBrakeSound)
             {
-                MessageSystem.Broadcast("PlaySound", ejectSound, engineVolume + 0.2f, 1f);
+                MessageSystem.Broadcast("PlaySound", handBrakeSound, engineVolume + 0.2f, 1f);
             }
         }
     }

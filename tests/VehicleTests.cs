@@ -29,6 +29,61 @@ public class VehicleTests : World
 		return capsule;
 	}
 
+	// Any craft's prefab as far as its code fetches it; the parts one kind lacks are left unused.
+	static T Craft<T>(Type motor) where T : AbstractVehicle {
+		GameObject go = Prefab.Make(typeof(T).Name, typeof(Rigidbody), typeof(BoxCollider), typeof(MeshRenderer), typeof(AudioSource), typeof(TRACHandle), motor);
+		go.tag = "Vehicle";
+		Prefab.Child(Prefab.Child(go, "LeftLeg", typeof(Rigidbody), typeof(HingeJoint)), "LegLeftSprite");
+		Prefab.Child(Prefab.Child(go, "RightLeg", typeof(Rigidbody), typeof(HingeJoint)), "LegRightSprite");
+		Prefab.Child(go, "HurtBox", typeof(HurtBox), typeof(BoxCollider));
+		Prefab.Child(go, "PassengerSprite");
+		Prefab.Child(go, "Door", typeof(StateRotator3D));
+		foreach(string sprite in new[] { "DriverSprite", "ThrusterSprite" }) {
+			Prefab.Child(go, sprite, typeof(tk2dSprite), typeof(tk2dSpriteAnimator), typeof(MeshRenderer));
+		}
+		foreach(string particles in new[] { "LeftRCSParticleSystem", "RightRCSParticleSystem", "MainFarticleSystem" }) {
+			Prefab.Child(go, particles, typeof(ParticleSystem));
+		}
+		T craft = go.AddComponent<T>();
+		Prefab.Fill(craft, 1);
+		foreach(ParticleSystem particles in go.GetComponentsInChildren<ParticleSystem>(true)) {
+			particles.gameObject.AddComponent<MeshRenderer>();
+		}
+		craft.damageFlags = DamageType.GENERAL;
+		go.SetActive(true);
+		return craft;
+	}
+
+	[Fact]
+	public void CraftsHealToTheMaximumTheHudIsTold() {
+		System.IO.StringWriter log = Prefab.Log();
+		Prefab.Child(Resources.Load<GameObject>("Prefabs/Boosters/Ship Regeneration"), "Particles", typeof(ParticleSystem));
+		GameObject enemy = new GameObject("Enemy");
+		AbstractVehicle[] crafts = { Craft<CapsuleBomberBehaviour>(typeof(BomberMotor)), Craft<CapsuleBussBehaviour>(typeof(CapsuleMotor)), Craft<CapsuleHeavyBehaviour>(typeof(CapsuleMotor)) };
+		EngineLoop.Frame();
+		foreach(AbstractVehicle craft in crafts) {
+			craft.transform.FindChild("HurtBox").GetComponent<HurtBox>().ProcessDamage(new DamageData(enemy, Alliance.EVIL, craft.Health - 1, 0f));
+			Assert.Equal(1, craft.Health);
+			craft.gameObject.AddComponent<ShipRegenBehaviour>().AddPowerUp(0.1f);
+		}
+		EngineLoop.Run(120);
+		Assert.Equal(new[] { 4, 4, 5 }, Array.ConvertAll(crafts, craft => craft.Health));
+		Assert.Equal(new[] { 4, 4, 5 }, Array.ConvertAll(crafts, craft => craft.MAX_HEALTH));
+
+		GameObject platform = Prefab.Make("RocketCapsulePlatform", typeof(RocketCapsulePlatform));
+		platform.GetComponent<RocketCapsulePlatform>().capsulePrefab = Craft<RocketCapsuleBehaviour>(typeof(RocketMotor)).gameObject;
+		platform.GetComponent<RocketCapsulePlatform>().pin.AddComponent<Rigidbody>();
+		platform.SetActive(true);
+		List<int> told = new List<int>();
+		MessageSystem.AddListener<int, int>("PlayerEnteredVehicle", (health, max) => told.Add(max));
+		platform.GetComponent<RocketCapsulePlatform>().ActivateCapsuleBooster(3, 0.35f, 4f);
+		RocketCapsuleBehaviour capsule = platform.GetComponentInChildren<RocketCapsuleBehaviour>();
+		EngineLoop.Frame();
+		AstronautTests.Astronaut().GetComponent<CharacterVehicleControl>().ForceBoardVehicle(capsule.gameObject);
+		Assert.Equal(new List<int> { 3 }, told);
+		Prefab.NoExceptions(log);
+	}
+
 	[Fact]
 	public void TheAstronautBoardsTheCapsuleBreathesAndEjects() {
 		System.IO.StringWriter log = Prefab.Log();
