@@ -188,6 +188,7 @@ public class ElectrodeBehaviour : MonoBehaviour {
     public void RemoveLink(ElectrodeLink2 link)
     {
         links.Remove(link);
+        inactiveLinks.Remove(link);
     }
 
     public void LinkActivated(ElectrodeLink2 link)
@@ -264,9 +265,8 @@ public class ElectrodeBehaviour : MonoBehaviour {
     /// </summary>
     private void OnDisable()
     {
-        // The loop reads links.Count on every pass, and BreakActiveLink removes the link from this
-        // list, so the list shrinks during the loop.
-        for (int i = 0; i < links.Count; i++)
+        // Walked from the end, as BreakActiveLink removes the link from this list.
+        for (int i = links.Count - 1; i >= 0; i--)
         {
             links[i].BreakActiveLink();
         }

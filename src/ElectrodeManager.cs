@@ -20,7 +20,9 @@ public class ElectrodeManager : MonoBehaviour
             electrodeRings.Add(new List<GameObject>());
             foreach (Transform r in blueprint.stoneRings[i].gameObjectLink.transform)
             {
-                electrodeRings[i].Add(r.gameObject);
+                // The ring's shadow plane turns with it but holds no stone, so it is no slot.
+                if (r.gameObject != blueprint.stoneRings[i].gameObjectLink.GetComponent<ShadowPlaneHandle>().shadowPlane)
+                    electrodeRings[i].Add(r.gameObject);
             }
         }
 

@@ -132,7 +132,7 @@ namespace UnityEngine
         public float endWidth = 1f;
         public Color startColor = Color.white;
         public Color endColor = Color.white;
-        Vector3[] positions = new Vector3[0];
+        Vector3[] positions = new Vector3[2];
 
         public void SetVertexCount(int count) { Array.Resize(ref positions, count); }
         public void SetPosition(int index, Vector3 position) { positions[index] = position; }
