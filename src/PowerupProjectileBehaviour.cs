@@ -45,6 +45,9 @@ public class PowerupProjectileBehaviour : AbstractPunchPowerup {
 		
 		strikeBoxLeft = transform.FindChild("LeftStrikeBox").GetComponent<StrikeBox>();
 		strikeBoxRight = transform.FindChild("RightStrikeBox").GetComponent<StrikeBox>();
+		// The strike boxes' own values, restored when the power-up runs out or ends.
+		damageAmount = strikeBoxLeft.damage;
+		strikeForceAmount = strikeBoxLeft.strikeForce;
 		
 		powerupAnimation = Instantiate(Resources.Load<GameObject>("Prefabs/Effects/PowerupAnimation")) as GameObject;
 		powerupAnimation.transform.eulerAngles = transform.eulerAngles;
@@ -108,13 +111,10 @@ public class PowerupProjectileBehaviour : AbstractPunchPowerup {
 	}
 	
 	/// <summary>
-	/// Saves the current strike values before overwriting them; a second call while active would
-	/// save the boosted 1000 damage as the value to restore.
+	/// Boosts the strike values; the values to restore were taken in Awake.
 	/// </summary>
 	public override void AddPowerup(ResourceData rdata){
 		shots = MAX_SHOTS;
-		damageAmount = strikeBoxLeft.damage;
-		strikeForceAmount = strikeBoxLeft.strikeForce;
 		
 		strikeBoxLeft.damage = 1000;
 		strikeBoxLeft.strikeForce = 10f;
@@ -133,9 +133,6 @@ public class PowerupProjectileBehaviour : AbstractPunchPowerup {
 		// Before Awake the strike boxes are not found yet, so the boost is deferred to Awake
 		// through inVehicle.
 		if(initialized){
-			damageAmount = strikeBoxLeft.damage;
-			strikeForceAmount = strikeBoxLeft.strikeForce;
-		
 			strikeBoxLeft.damage = 1000;
 			strikeBoxLeft.strikeForce = 10f;
 		

@@ -46,6 +46,9 @@ public class PunchRegenPowerup : AbstractPunchPowerup {
 		MessageSystem.AddListener<GameObject>("CharacterEject", CharacterEject);
 		strikeBoxLeft = transform.FindChild("LeftStrikeBox").GetComponent<StrikeBox>();
 		strikeBoxRight = transform.FindChild("RightStrikeBox").GetComponent<StrikeBox>();
+		// The strike boxes' own values, restored when the power-up runs out or ends.
+		damageAmount = strikeBoxLeft.damage;
+		strikeForceAmount = strikeBoxLeft.strikeForce;
 		
 		powerupAnimation = Instantiate(Resources.Load<GameObject>("Prefabs/Effects/PowerupAnimation")) as GameObject;
 		powerupAnimation.transform.eulerAngles = transform.eulerAngles;
@@ -135,8 +138,6 @@ public class PunchRegenPowerup : AbstractPunchPowerup {
 	
 	public override void AddPowerup(ResourceData rdata){
 		shots = MAX_SHOTS;
-		damageAmount = strikeBoxLeft.damage;
-		strikeForceAmount = strikeBoxLeft.strikeForce;
 		
 		strikeBoxLeft.damage = 1000;
 		strikeBoxLeft.strikeForce = 10f;
@@ -156,9 +157,6 @@ public class PunchRegenPowerup : AbstractPunchPowerup {
 		shots = MAX_SHOTS;
 		
 		if(initialized){
-			damageAmount = strikeBoxLeft.damage;
-			strikeForceAmount = strikeBoxLeft.strikeForce;
-	
 			strikeBoxLeft.damage = 1000;
 			strikeBoxLeft.strikeForce = 10f;
 	

@@ -124,4 +124,48 @@ public class AstronautTests : World
 		}
 		Assert.Equal(1, attempts);
 	}
+
+	static void Punch(AstronautBehaviour astronaut) {
+		astronaut.HandleControls(new ControlState { buttonAttackEject = true });
+		astronaut.HandleControls(new ControlState());
+		EngineLoop.Run(30);
+	}
+
+	[Fact]
+	public void APowerUpBoxOnARunningPunchPowerUpLeavesTheStrikeBoxesTheirOwnValuesAfterItsShots() {
+		Resources.Load<GameObject>("Prefabs/Effects/PowerupAnimation").AddComponent<PowerupEffectScaler>();
+		Prefab.Child(Resources.Load<GameObject>("Prefabs/Effects/FistRecharge"), "Particles", typeof(ParticleSystem));
+		GameObject bullet = Resources.Load<GameObject>("Prefabs/Bullets/PunchBullet");
+		Prefab.Child(bullet, "StrikeBox", typeof(StrikeBox));
+		foreach(Type t in new[] { typeof(Rigidbody), typeof(AudioSource), typeof(tk2dSprite), typeof(tk2dSpriteAnimator), typeof(BulletBehaviour) }) {
+			bullet.AddComponent(t);
+		}
+		AstronautBehaviour astronaut = Astronaut();
+		EngineLoop.Frame();
+		StrikeBox strikeBox = astronaut.transform.FindChild("LeftStrikeBox").GetComponent<StrikeBox>();
+		string own = strikeBox.damage + "/" + strikeBox.strikeForce;
+		Collider body = astronaut.GetComponent<SphereCollider>();
+
+		Collectable(ResourceTypes.POWERUP, 1).SendMessage("OnTriggerEnter", body);
+		Punch(astronaut);
+		Collectable(ResourceTypes.POWERUP, 1).SendMessage("OnTriggerEnter", body);
+		Assert.Equal("1000/10", strikeBox.damage + "/" + strikeBox.strikeForce);
+		for(int shot = 0; shot < 3; shot++) {
+			Punch(astronaut);
+		}
+		Assert.Equal(own, strikeBox.damage + "/" + strikeBox.strikeForce);
+
+		// The fire-punch booster's fist, charged, then a power-up box and its shots.
+		GameObject manager = new GameObject("GameManager");
+		manager.SetActive(false);
+		GameManager gameManager = manager.AddComponent<GameManager>();
+		gameManager.astronaut = astronaut.gameObject;
+		gameManager.astronautBehaviour = astronaut;
+		PlayerPunchBooster booster = new PlayerPunchBooster();
+		booster.Load();
+		booster.ExecuteBooster(gameManager);
+		Collectable(ResourceTypes.POWERUP, 1).SendMessage("OnTriggerEnter", body);
+		Punch(astronaut);
+		Assert.Equal(own, strikeBox.damage + "/" + strikeBox.strikeForce);
+	}
 }
