@@ -18,8 +18,8 @@ public class ArmoredReporterBehaviour : EntityBase
 
     public override void ProcessDamage(DamageData dData)
     {
-        // Damage itself is not applied here; this only reacts once isDead is already set,
-        // disabling the hurt box so the broadcast happens once.
+        // Once a hit kills it, the hurt box is disabled so the broadcast happens once.
+        base.ProcessDamage(dData);
         if (isDead == true)
         {
             transform.FindChild("HurtBox").gameObject.SetActive(false);

@@ -83,6 +83,7 @@ public class CraneBahaviour : MonoBehaviour {
 
 	void PrepareToStop()
 	{
+		preparingToStop = true;
 		if(stopSound) {
 			myAudio.PlayOneShot(stopSound);
 		}

@@ -10,7 +10,7 @@ public class ReporterBehaviour : EntityBase
 	private CharacterMotor myMotor;
 
 	private AstronautBehaviour astronaut;
-	private CharacterMotor3 astronautsMotor;
+	private CharacterMotor4 astronautsMotor;
 
 	private GameObjectPoolHandle hatPool;
 	
@@ -20,7 +20,7 @@ public class ReporterBehaviour : EntityBase
 		alliance = Alliance.EVIL;
 		animator = GetComponent<tk2dSpriteAnimator>();		
 		astronaut = GameObject.Find("Astronaut").GetComponent<AstronautBehaviour>();
-		astronautsMotor = astronaut.GetComponent<CharacterMotor3>();
+		astronautsMotor = astronaut.GetComponent<CharacterMotor4>();
 		myMotor = GetComponent<CharacterMotor>();
 
 		hatPool = GameObjectPool.SetUpPool("Prefabs/Enemies/ReporterHat");

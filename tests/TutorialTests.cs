@@ -16,6 +16,31 @@ public class TutorialTests : World
 		Assert.Equal("Tutorial2", EngineLoop.LoadedScene);
 	}
 
+	[Fact]
+	public void AReporterJumpsWithTheAstronautAndAnArmouredOneDiesOfAThrownStone() {
+		AstronautBehaviour astronaut = AstronautTests.Astronaut();
+		astronaut.name = "Astronaut";
+		GameObject go = Prefab.Make("Reporter", typeof(Rigidbody), typeof(tk2dSpriteAnimator), typeof(CharacterMotor), typeof(ReporterBehaviour));
+		Prefab.Child(go, "HurtBox", typeof(HurtBox));
+		Prefab.Child(go, "MotionDamper");
+		go.SetActive(true);
+		GameObject armoured = Prefab.Make("ArmoredReporter", typeof(tk2dSpriteAnimator), typeof(ArmoredReporterBehaviour));
+		Prefab.Child(armoured, "HurtBox", typeof(HurtBox));
+		armoured.GetComponent<ArmoredReporterBehaviour>().damageFlags = DamageType.THROWABLE;
+		armoured.SetActive(true);
+		int deaths = 0;
+		MessageSystem.AddListener("ReporterDeath", () => deaths++);
+		EngineLoop.Frame();
+
+		astronaut.HandleControls(new ControlState { buttonJumpThrottle = true });
+		EngineLoop.Frame();
+		Assert.True(go.GetComponent<CharacterMotor>().controlJump);
+
+		armoured.transform.FindChild("HurtBox").SendMessage("ProcessDamage", new DamageData(new GameObject("Stone"), Alliance.GOOD, 5, 0f, DamageType.THROWABLE));
+		Assert.True(armoured.GetComponent<ArmoredReporterBehaviour>().IsDead);
+		Assert.Equal(1, deaths);
+	}
+
 	// The ending of tutorial 1: the fight is resolved, its dialog ends and the screen fades to black.
 	static void FinishTutorial1() {
 		Application.LoadLevel("Tutorial1");
