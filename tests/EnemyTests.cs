@@ -112,6 +112,17 @@ public class EnemyTests : World
 		Assert.Equal(1f, motor.ControlAxis);
 	}
 
+	// An enemy that sleeps until seen: the renderer's part is done by hand, with the astronaut at the given distance.
+	static GameObject WakeInSight(GameObject enemy, GameObject seen, float distance) {
+		enemy.SetActive(true);
+		GameObject astronaut = new GameObject("Astronaut");
+		astronaut.transform.position = new Vector3(distance, 0f, 0f);
+		EngineLoop.Frame();
+		seen.SendMessage("OnBecameVisible");
+		EngineLoop.Run(20);
+		return astronaut;
+	}
+
 	[Fact]
 	public void AGreyCopHitButNotKilledIsIdleAgainOnceItsHurtClipEnds() {
 		System.IO.StringWriter log = Prefab.Log();
@@ -124,12 +135,7 @@ public class EnemyTests : World
 		cop.animator = Prefab.Child(go, "Body", typeof(tk2dSpriteAnimator)).GetComponent<tk2dSpriteAnimator>();
 		cop.gunSprite = Prefab.Child(Prefab.Child(go, "GunJoint"), "Gun", typeof(tk2dSpriteAnimator)).GetComponent<tk2dSpriteAnimator>();
 		cop.damageFlags = DamageType.GENERAL;
-		go.SetActive(true);
-		GameObject astronaut = new GameObject("Astronaut");
-		astronaut.transform.position = new Vector3(2f, 0f, 0f);
-		EngineLoop.Frame();
-		visibility.SendMessage("OnBecameVisible");
-		EngineLoop.Run(20);
+		GameObject astronaut = WakeInSight(go, visibility, 2f);
 
 		Strike(cop, astronaut, Alliance.GOOD, 1, DamageType.GENERAL);
 		Assert.Equal(4, cop.Health);
@@ -147,12 +153,7 @@ public class EnemyTests : World
 		EnemyRocketReptilian reptilian = go.AddComponent<EnemyRocketReptilian>();
 		Prefab.Fill(reptilian, 1);
 		reptilian.damageFlags = DamageType.GENERAL;
-		go.SetActive(true);
-		GameObject astronaut = new GameObject("Astronaut");
-		astronaut.transform.position = new Vector3(5f, 0f, 0f);
-		EngineLoop.Frame();
-		go.SendMessage("OnBecameVisible");
-		EngineLoop.Run(20);
+		GameObject astronaut = WakeInSight(go, go, 5f);
 
 		Strike(reptilian, astronaut, Alliance.GOOD, 1, DamageType.GENERAL);
 		Assert.Equal(4, reptilian.Health);
