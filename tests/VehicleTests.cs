@@ -5,27 +5,12 @@ using Xunit;
 
 public class VehicleTests : World
 {
-	// The capsule prefab as far as its code fetches it; the hit mask and health are the prefab's.
+	// The capsule prefab; the hit mask and health are the prefab's.
 	static CapsuleBehaviour Capsule() {
-		GameObject go = new GameObject("Capsule(Clone)");
-		go.SetActive(false);
-		go.tag = "Vehicle";
-		go.AddComponent<Rigidbody>();
-		go.AddComponent<BoxCollider>();
-		go.AddComponent<AudioSource>();
-		go.AddComponent<TRACHandle>();
-		go.AddComponent<CapsuleMotor>();
-		Prefab.Child(go, "LeftLeg", typeof(Rigidbody), typeof(HingeJoint));
-		Prefab.Child(go, "RightLeg", typeof(Rigidbody), typeof(HingeJoint));
-		Prefab.Child(go, "HurtBox", typeof(HurtBox), typeof(BoxCollider));
-		Prefab.Child(go, "DriverSprite", typeof(tk2dSprite), typeof(tk2dSpriteAnimator), typeof(MeshRenderer));
-		Prefab.Child(go, "ThrusterSprite", typeof(tk2dSprite), typeof(tk2dSpriteAnimator), typeof(MeshRenderer));
-		Prefab.Child(go, "LeftRCSParticleSystem", typeof(ParticleSystem));
-		Prefab.Child(go, "RightRCSParticleSystem", typeof(ParticleSystem));
-		CapsuleBehaviour capsule = go.AddComponent<CapsuleBehaviour>();
+		CapsuleBehaviour capsule = Craft<CapsuleBehaviour>(typeof(CapsuleMotor));
+		capsule.name = "Capsule(Clone)";
 		capsule.damageFlags = DamageType.GENERAL | DamageType.FIRE | DamageType.THROWABLE | DamageType.EXPLOSION | DamageType.EMP;
 		capsule.Health = 3;
-		go.SetActive(true);
 		return capsule;
 	}
 
