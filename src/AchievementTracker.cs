@@ -17,7 +17,7 @@ public class AchievementTracker : MonoBehaviour
     /// </summary>
     private Dictionary<CardType, int> achievementsLimits; // This should be more strict, since there should only be one card per unlock parameter
     /// <summary>
-    /// Smallest unlockAmount still above the stored stat when the tracker woke; stays
+    /// Smallest unlockAmount still above the stored stat, advanced after each unlock; stays
     /// Int32.MaxValue for a type with no card left to earn.
     /// </summary>
     private Dictionary<CardType, int> nextAchievementLimit;
@@ -373,13 +373,15 @@ public class AchievementTracker : MonoBehaviour
     private void UpdateStatValue(CardType cardType, int amount)
     {
         StatDataAccess.StoreStat(cardType, amount);
-        // nextAchievementLimit is never advanced, so each type can unlock at most one card per
-        // tracker lifetime; typesAlreadyUnlocked enforces that too.
-        if (nextAchievementLimit[cardType] == amount && storage != null && !typesAlreadyUnlocked.Contains(cardType))
+        // nextAchievementLimit is advanced to the next higher unlock amount after each unlock.
+        if (nextAchievementLimit[cardType] == amount && storage != null)
         {
             typesAlreadyUnlocked.Add(cardType);
+            int nextLimit = Int32.MaxValue;
             foreach (CardData data in storage.cardData)
             {
+                if (data.cardType == cardType && data.unlockAmount > amount && data.unlockAmount < nextLimit)
+                    nextLimit = data.unlockAmount;
                 if (data.cardType == cardType && amount == data.unlockAmount && !data.isUnlocked)
                 {
                     Debug.Log("Achievement saved! " + cardType);
@@ -388,6 +390,7 @@ public class AchievementTracker : MonoBehaviour
                     StatDataAccess.StoreNewCardsOpened(true);
                 }
             }
+            nextAchievementLimit[cardType] = nextLimit;
         }
     }
 
