@@ -230,9 +230,12 @@ public class AsteroidBehaviour : MonoBehaviour
 	        colliderMesh.AddComponent<MeshFilter>();
 	        var collider = colliderMesh.AddComponent<MeshCollider>();
 	        collider.sharedMesh = colliderMeshObject;
-	        // Parented to the fill mesh with no local transform reset, so the collider keeps
-	        // whatever world placement it gets at creation.
+	        // Parented to the fill mesh with its local transform reset, so the collider follows
+	        // the fill mesh placement.
 	        colliderMesh.transform.parent = fillMesh.transform;
+	        colliderMesh.transform.localPosition = Vector3.zero;
+	        colliderMesh.transform.localRotation = Quaternion.identity;
+	        colliderMesh.transform.localScale = Vector3.one;
 		}
 		
 		Debug.Log("Background nodes: "+count);
@@ -366,6 +369,9 @@ public class AsteroidBehaviour : MonoBehaviour
 	        var collider = colliderMesh.AddComponent<MeshCollider>();
 	        collider.sharedMesh = colliderMeshObject;
 	        colliderMesh.transform.parent = fillMesh.transform;
+	        colliderMesh.transform.localPosition = Vector3.zero;
+	        colliderMesh.transform.localRotation = Quaternion.identity;
+	        colliderMesh.transform.localScale = Vector3.one;
 			colliderMesh.isStatic = true;
 		}
 		
