@@ -127,6 +127,8 @@ public static class AsteroidComponentUtils
 
 	    Triangulator topTriangulator = new Triangulator(VerticesPolylineClone.ToArray());
 	    int[] topTris = topTriangulator.Triangulate();
+	    // Reverse the top cap's winding so it faces away from the bottom cap.
+	    Array.Reverse(topTris);
 		
 		for (int i = 0; i < topTris.Length; ++i)
         {
