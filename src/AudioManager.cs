@@ -883,8 +883,8 @@ public class AudioManager : MonoBehaviour
     void StartEMP()
     {
 
-        // With no music sources, the effect ends here.
-        if (musicSources.Count == 0)
+        // With no music source playing, the effect ends here.
+        if (!musicSources.Exists(s => s.isPlaying))
         {
             CancelInvoke("StartEMP");
             EMPActivated = false;
