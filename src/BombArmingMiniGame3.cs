@@ -149,6 +149,11 @@ public class BombArmingMiniGame3 : MonoBehaviour
             playerWon = false;
             gameOver = true;
         }
+        else if (flashCounter >= maxFlashes && answerBuffer.Count == 0)
+        {
+            playerWon = true;
+            gameOver = true;
+        }
     }
     bool UpdateEnd()
     {
