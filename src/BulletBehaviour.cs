@@ -167,6 +167,7 @@ public class BulletBehaviour : EntityBase {
 		this.shooter = shooter;
 		// The hit budget refills on every firing of a pooled bullet.
 		this.hitCount = this.hitAmount;
+		this.bounces = 0;
 		
 		if(useParticles){
 			bulletParticles.startRotation = -rot;
