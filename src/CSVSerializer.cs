@@ -60,7 +60,7 @@ public class CSVSerializer<T> where T : new()
             }
             else
             {
-                field.SetValue(data, Convert.ChangeType(stringValues[1], field.FieldType));
+                field.SetValue(data, field.FieldType.IsEnum ? Enum.Parse(field.FieldType, stringValues[1]) : Convert.ChangeType(stringValues[1], field.FieldType));
             }
             arrayCounter++;
         }
