@@ -171,12 +171,16 @@ public class CameraBehaviour : MonoBehaviour {
     }
 
     /// <summary>
-    /// The current modes are saved into the animation first, then overwritten with ANIMATED;
+    /// The current modes (or, while an animation runs, its saved end modes) are saved into the
+    /// animation first, then overwritten with ANIMATED;
     /// swapping these steps would restore ANIMATED at the end and the camera would never leave it.
     /// </summary>
     public void StartCameraAnimation(Vector3 target, float targetZoomFactor) {
 
-        cameraAnimation.Initialize(transform.position, target, cameraHandle.ZoomFactor, targetZoomFactor, cameraPositionMode, positionMode, zoomMode);
+        cameraAnimation.Initialize(transform.position, target, cameraHandle.ZoomFactor, targetZoomFactor,
+            animationRunning ? cameraAnimation.poisitonModeAtEnd : cameraPositionMode,
+            animationRunning ? cameraAnimation.transitionModeAtEnd : positionMode,
+            animationRunning ? cameraAnimation.camZoomModeAtEnd : zoomMode);
         cameraAnimation.StartAnimation();
 
         animationRunning = true;
