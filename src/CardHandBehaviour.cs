@@ -21,7 +21,7 @@ public class CardHandBehaviour : MonoBehaviour {
     public float yOffset = 1.0f; // the elongation of the cards from the center
     public float turnSpeed = 1.0f;
 
-    void Start() {
+    void Awake() {
         roots = new List<GameObject>();
 
         if (cards == null) {
