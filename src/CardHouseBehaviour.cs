@@ -266,8 +266,9 @@ public class CardHouseBehaviour : MonoBehaviour {
 			// launch phase takes about 0.4 s before the timers below start.
 			int i = positions.Length-1-i2;
 			GameObject g = cardDeck[i];
-			g.AddComponent(typeof(CardResetPositionBehaviour));
-			g.GetComponent<CardResetPositionBehaviour>().Initialize(positions[i].position, positions[i].rotation);
+			CardResetPositionBehaviour resetBehaviour = g.GetComponent<CardResetPositionBehaviour>();
+			if(resetBehaviour == null) resetBehaviour = g.AddComponent(typeof(CardResetPositionBehaviour)) as CardResetPositionBehaviour;
+			resetBehaviour.Initialize(positions[i].position, positions[i].rotation);
 			g.GetComponent<Rigidbody>().isKinematic =true;
 
 			//wait 0.01 sec between cards
