@@ -184,9 +184,9 @@ public class CardStorage : MonoBehaviour
 
         foreach (IAchievement achievement in achievements)
         {
-            // An unknown id ends the whole loop, so achievements after it are not synced.
+            // An unknown id is skipped; achievements after it are still synced.
             if (!keyToIsUnlocked.ContainsKey(achievement.id))
-                break;
+                continue;
 
             CardData cardData = keyToIsUnlocked[achievement.id];
 
