@@ -249,7 +249,7 @@ public class CharacterMotor : MonoBehaviour {
 			if(!samePhysicsCycle){
 				// The slope resets once per physics step to the opposite of the input, so the
 				// first contact in the input direction replaces it.
-				groundSlope = -Mathf.Sign(controlAxis);
+				groundSlope = controlAxis == 0 ? 0 : -Mathf.Sign(controlAxis);
 				samePhysicsCycle = true;
 			}
 			Vector3 tangent = Vector3.zero;
