@@ -37,7 +37,9 @@ public class ClimberMotor : MonoBehaviour {
 		int mask = 1 << 12;
 		Vector3 rayPos = position + GetComponent<Rigidbody>().transform.up*heightFromGround;
 		Vector3 rayDirection = -GetComponent<Rigidbody>().transform.up;
-		if( Physics.Raycast( rayPos , rayDirection , out rayHit , distance , mask ) ){
+		RaycastHit hit;
+		if( Physics.Raycast( rayPos , rayDirection , out hit , distance , mask ) ){
+			rayHit = hit;
 			// Rotating the normal by -90 degrees in the XY plane gives the ground tangent; a
 			// normal of (0,1) yields (1,0).
 			groundTangent.x = rayHit.normal.y;
