@@ -113,6 +113,7 @@ public class ClimberMotor2 : MonoBehaviour {
 			groundTangent.x = rayHit.normal.y;
 			groundTangent.y = -rayHit.normal.x;
 			findGound = false;
+			findGroundTimer = 0f;
 			usedSpeed = speed;
 			initialRot = false;
 			cPoint = new ContactPoint();
