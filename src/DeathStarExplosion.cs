@@ -114,6 +114,7 @@ public class DeathStarExplosion : MonoBehaviour
     {
         isExploding = true;
         distance = edgeThickness + tailThickness;
+        fadeTimer = 0;
 
         edgeRenderer.material.color = Color.white;
         tailRenderer.material.color = Color.white;
