@@ -77,6 +77,7 @@ public class DeathStarExplosion2 : MonoBehaviour {
 		if (enabled) {
 			isExploding = true;
 			distance=thickness;
+			fadeTimer = 0;
 			expRenderer.material.color = Color.white;
 			expRenderer.enabled = true;
 		}
