@@ -70,6 +70,10 @@ public class ETimer : MonoBehaviour {
 
     void RunEvent()
     {
+        if (isOneShot)
+        {
+            isRunning = false;
+        }
         // RunEvent throws if every handler was removed, since eventHandlers is invoked without a
         // null check.
         eventHandlers();
