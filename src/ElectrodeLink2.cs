@@ -107,6 +107,7 @@ public class ElectrodeLink2 : MonoBehaviour
         // Called again whenever a pooled link is reused. The renderers, child object and strike
         // box are created only if missing.
         this.isActiveLink = isActiveLink;
+        isActivated = false;
 
         start = linkStart;
         end = linkEnd;
@@ -136,7 +137,10 @@ public class ElectrodeLink2 : MonoBehaviour
         transform.position = centerPosition;
 
         //Sound stuff
-        audioSource = gameObject.AddComponent<AudioSource>();
+        if (audioSource == null)
+        {
+            audioSource = gameObject.AddComponent<AudioSource>();
+        }
         audioSource.rolloffMode = AudioRolloffMode.Linear;
         audioSource.minDistance = 0;
         audioSource.maxDistance = activateDistance;
