@@ -56,8 +56,8 @@ public class EnemyParasitePlant : EntityBase
                         if (spawn == null)
                         {
                             // spawn stays null until the birth animation event fires, so
-                            // SpawnParasite may be called on several frames; each call restarts
-                            // the birth clip.
+                            // SpawnParasite may be called on several frames; calls made while
+                            // the birth clip plays are ignored.
                             SpawnParasite();
                         }
                     }
@@ -148,6 +148,10 @@ public class EnemyParasitePlant : EntityBase
 
     void SpawnParasite()
     {
+        if (animator.IsPlaying("ParasitePlantBirth"))
+        {
+            return;
+        }
         animator.Play("ParasitePlantBirth");
         if (birthSound)
         {
