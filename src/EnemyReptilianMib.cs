@@ -254,6 +254,7 @@ public class EnemyReptilianMib : EntityBase
         characterMotor.controlJump = false;
         stateMachine.ChangeActionState(null);
         stateMachine.ChangeGlobalState(null);
+        animator.AnimationCompleted = null;
         animator.Play("DeadRising");
 
         if (deathSound)
