@@ -240,6 +240,7 @@ public class EnemySparkCannon : EntityBase
 	protected override void ReactDeath(DamageData dData)
 	{
 		base.ReactDeath (dData);
+		attackTimer.Stop();
 		EndAttack(null,null);
 		OnShotsDelay();
 		stateMachine.ChangeActionState(null);
