@@ -57,8 +57,10 @@ public class GravityPoint : MonoBehaviour
     {
         // Destroyed objects are not removed inside this loop, because removing from the list while
         // enumerating it would throw. Their indices are gathered instead.
+        int goIndex = -1;
         foreach(var go in attractedGravityObjects)
         {
+            goIndex++;
             //Checking if it exists
             if (go.gameObject != null)
             {
@@ -84,9 +86,8 @@ public class GravityPoint : MonoBehaviour
             }
             else
             {
-                // IndexOf returns the first matching entry, so two destroyed entries with equal
-                // struct values would record the same index twice.
-                deleteList.Add(attractedGravityObjects.IndexOf(go));
+                // The loop position is recorded, so each destroyed entry adds its own index once.
+                deleteList.Add(goIndex);
             }
         }
 
