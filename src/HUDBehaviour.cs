@@ -82,7 +82,7 @@ public class HUDBehaviour : MonoBehaviour {
 
 
 		MessageSystem.AddListener("SetControlSchemeVehicle",SetControlSchemeVehicle);
-		MessageSystem.AddListener("SetControlSchemeAstronaut",SetControlModeAstronaut);
+		MessageSystem.AddListener("SetControlSchemeAstronaut",SetControlSchemeAstonaut);
 		
 		MessageSystem.AddListener<int>("SetSeedToHud",SetSeedToHud);
 		
@@ -314,7 +314,7 @@ public class HUDBehaviour : MonoBehaviour {
 				// highest newly filled slot.
 				if(healthAmount > lastHealth)
 				{
-					if(amount == 1 && allowEffectSpawn)
+					if(amount == 1 && allowEffectSpawn && healthEffectPool != null)
 					{
 						//spawn effect
 						GameObject g;
@@ -331,7 +331,7 @@ public class HUDBehaviour : MonoBehaviour {
 			{
 				// On a loss the effect spawns once, at the first empty pip, which is the slot just
 				// above the new health.
-				if(!effectOneShot && lastHealth > healthAmount && allowEffectSpawn)
+				if(!effectOneShot && lastHealth > healthAmount && allowEffectSpawn && healthEffectPool != null)
 				{
 					effectOneShot = true;
 					GameObject g;
