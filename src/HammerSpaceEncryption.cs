@@ -9,6 +9,9 @@ public static class HammerSpaceEncryption {
 		char[] characters = str.ToCharArray();
 		for(int charIndex = 0; charIndex < characters.Length; charIndex++){
 			int code = System.Convert.ToInt32(characters[charIndex]);
+			if(code > 255){
+				code = System.Convert.ToInt32('?');
+			}
 			string binary = System.Convert.ToString(code, 2);
 			binary = binary.PadLeft(8, '0');
 			bits += binary;
