@@ -199,6 +199,8 @@ public class LevelBehaviourTestScene : MonoBehaviour
 	public void CreateObjects(LevelBlueprint levelBlueprint)
 	{
 		int enemies = 0, hazards = 0;
+		armedBombSlots = 0;
+		totalBombSlots = 0;
 
 		Transform bombHolder = GameObject.Find("Objects").transform;
 		Transform keyHolder = bombHolder, dynamicEnemyHolder = bombHolder, staticEnemyHolder = bombHolder, hazardHolder = bombHolder;
@@ -237,8 +239,8 @@ public class LevelBehaviourTestScene : MonoBehaviour
 						
 						if(gOB.type == GameObjectTypes2.BOMBSLOT)
 						{
-							// This counter is a field and is not reset here, so calling twice
-							// keeps adding to the total.
+							// This counter is a field and is reset at the start of
+							// CreateObjects, so each level counts its own total.
 							totalBombSlots++;
 							go.transform.parent = bombHolder;
 						}
