@@ -191,8 +191,8 @@ public static class LevelPolylines {
         floors = new List<List<Vector2>>();
         ceilings = new List<List<Vector2>>();
         walls = new List<List<Vector2>>();
-        // The floor, ceiling and wall run state is not reset between shapes. That includes
-        // isCollectingFloors, isCollectingWalls and currentWall, so a run can carry from one
+        // The floor, ceiling and wall flags are not reset between shapes. That includes
+        // isCollectingFloors and isCollectingWalls, so a collecting mode can carry from one
         // outline into the next.
         List<Vector2> aux = new List<Vector2>();
         List<Vector2> currentCeiling = new List<Vector2>();
@@ -315,6 +315,11 @@ public static class LevelPolylines {
             }
             if (currentCeiling.Count > 0) {
                 ceilings.Add(currentCeiling);
+            }
+            if (currentWall.Count > 0) {
+                currentWall.Add(shapes[j][lastPoint]);
+                walls.Add(currentWall);
+                currentWall = new List<Vector2>();
             }
         }
         
