@@ -41,7 +41,7 @@ public class LockBehaviour : MonoBehaviour
 	void OnCollisionEnter(Collision collision)
 	{
 		// Tag match is the key check; any object with this tag breaks the lock.
-		if(collision.gameObject.tag == tag)
+		if(isLocked && collision.gameObject.tag == tag)
 		{
 			isLocked = false;
 			bubbleAnimator.AnimationCompleted = EndBreakAnimation;
