@@ -571,7 +571,7 @@ public class MenuManager : MonoBehaviour
 	public void OnPromtBack() {
         startGamePrompt.OnStartLevel -= this.StartGameFromLevel;
 		promt.SetActive(false);
-		inputManager.InputReceiver = campaignLevelSelectNavigator;
+		inputManager.InputReceiver = campaignLevelSelectState.activeSelf ? campaignLevelSelectNavigator : campaignNavigator;
 	}
 
 	/// <summary>
