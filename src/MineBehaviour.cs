@@ -28,8 +28,7 @@ public class MineBehaviour : MonoBehaviour
         animator = GetComponent<tk2dSpriteAnimator>();
         dData = new DamageData(gameObject, Alliance.EVIL, damage, strikeForce, damageType);
         explosion = GameObjectPool.SetUpPool("Prefabs/Effects/Explosionx2");
-        // bigExplosion stays null when no prefab is assigned, and Generate on it in OnTriggerEnter
-        // would then throw.
+        // bigExplosion stays null when no prefab is assigned, and OnTriggerEnter then skips it.
         if (explosionPrefab != null)
             bigExplosion = GameObjectPool.SetUpPool(explosionPrefab);
     }
@@ -68,8 +67,11 @@ public class MineBehaviour : MonoBehaviour
                 GameObject explosionInstance = explosion.Generate();
                 explosionInstance.transform.position = transform.position;
 
-                GameObject bigExplosionInstance = bigExplosion.Generate();
-                bigExplosionInstance.transform.position = transform.position;
+                if (bigExplosion != null)
+                {
+                    GameObject bigExplosionInstance = bigExplosion.Generate();
+                    bigExplosionInstance.transform.position = transform.position;
+                }
                 // EMP mines also broadcast the EMP message with their sound and a value of 1.
                 if (damageType == DamageType.EMP)
                 {
