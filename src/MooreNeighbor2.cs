@@ -24,8 +24,8 @@ public static class MooreNeighbor2 {
     };
 
     /// <summary>
-    /// Shared between FindBorders and TraceBorder, so tracing is not reentrant; indexed [x, y] here
-    /// but allocated [height, width], which only lines up for square grids.
+    /// Shared between FindBorders and TraceBorder, so tracing is not reentrant; indexed [x, y] and
+    /// allocated [width, height].
     /// </summary>
     private static bool[,] checkedMatrixPoints;
 
@@ -48,7 +48,7 @@ public static class MooreNeighbor2 {
         }
 
         // keeps track of the pixels that are already part of a traced border.
-        checkedMatrixPoints = new bool[height, width];
+        checkedMatrixPoints = new bool[width, height];
 
         int borderCoutner = 0;
 
@@ -75,6 +75,7 @@ public static class MooreNeighbor2 {
                     lastWasBorder = false;
                 }
             }
+            lastWasBorder = false;
         }
 
         // Clearing traceCount lets a later call start fresh, since TraceBorder counts visits
