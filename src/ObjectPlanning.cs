@@ -175,7 +175,7 @@ public static class ObjectPlanning {
             if (chosenPolyline == null) {
                 return;
             }
-            int pos = Random.Range(1, chosenPolyline.Count - 1);
+            int pos = Random.Range(Mathf.Max(1, item.reservedSpaceAmount / 2), Mathf.Min(chosenPolyline.Count - 1, chosenPolyline.Count - item.reservedSpaceAmount / 2));
 
             Vector2 minus1 = chosenPolyline[pos - 1];
             Vector2 plus1 = chosenPolyline[pos + 1];
