@@ -88,7 +88,7 @@ public static class ObjectPlanning2
             totalRatio += plan.calculatedRatio;
             if (plan.isReservingSpace)
             {
-                leastReservedAmount = plan.reservedSpaceAmount;
+                leastReservedAmount = Mathf.Max(leastReservedAmount, plan.reservedSpaceAmount);
             }
         }
         // Determine amount for all static level objects
