@@ -463,6 +463,8 @@ public static class ObjectPlanning3 {
 		List<List<GameObjectBlueprint>> enemiesPerFaction = SortEnemiesList(enemies);
 
 		if(enemiesPerFaction.Count <= 0 || enemyCount <= 0) {
+			createdStaticEnemies = 0;
+			LevelDataAccess.CreatedEnemiesAmount = 0;
 			return;
 		}
 
