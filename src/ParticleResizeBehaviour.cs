@@ -55,19 +55,19 @@ public class ParticleResizeBehaviour : ParticleBehaviour {
 	float GetScale(float orig, float target, float direc){
 		float result = 0;
 		
-		// The result is (target - orig) times progress and does not add orig: from orig 1 to
-		// target 3 at half life it gives 1.
+		// The result is orig plus (target - orig) times progress: from orig 1 to
+		// target 3 at half life it gives 2.
 		float dis = target - orig;
 		
 		float percentage = 0;
 		
 		if(direc > 0)
 			percentage = timer/lifeTime; 
-		// For shrinking axes progress runs from 1 down to 0 over the lifetime.
+		// For shrinking axes progress also runs from 0 up to 1; dis is negative there.
 		if(direc < 0)
-			percentage = (lifeTime - timer) / lifeTime;
+			percentage = timer / lifeTime;
 		
-		result = dis * percentage;
+		result = orig + dis * percentage;
 		
 		return result;
 	}
