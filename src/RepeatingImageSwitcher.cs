@@ -39,6 +39,7 @@ public class RepeatingImageSwitcher : MonoBehaviour {
 			imagesRoot.SetActive(true);
 			defaultImage.SetActive(true);
 			otherImage.SetActive(false);
+			isHidden = false;
 		}
 		switchTimer = 0;
 	}
