@@ -96,9 +96,10 @@ public class RocketBehaviour : MonoBehaviour
 
     void StrikeOccurred(DamageResult hit)
     {
-        // The shooter is null when the short Fire overload was used, so this call needs the long
-        // overload first.
-        shooter.SendMessage("StrikeOccurred", hit, SendMessageOptions.DontRequireReceiver);
+        // The shooter is null when the short Fire overload was used, so the message is only
+        // forwarded when a shooter is set.
+        if (shooter != null)
+            shooter.SendMessage("StrikeOccurred", hit, SendMessageOptions.DontRequireReceiver);
         Explode();
     }
     public void Fire(GameObject newTarget, Vector3 fireVector, Vector3 startPosition)
