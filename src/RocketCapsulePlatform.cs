@@ -57,6 +57,11 @@ public class RocketCapsulePlatform : MonoBehaviour {
 			//Create stable capsule if no one is there
 			if(currentCapsule == null || currentCapsule.IsDead){
 				CreateCapsule();
+				if(boosterActivated){
+					currentCapsule.engineBreakDelay = rocketCapsuleEngineBreak;
+					currentCapsule.impactResistance = rocketCapsuleInpactResistance;
+					currentCapsule.SetMaxHealth(rocketCapsuleHealth);
+				}
 			}
 		}else{
 			//of level 5 or higher and player hasnt bought it then remove capsule for security
