@@ -114,9 +114,9 @@ public class ScrollAndSelectBehaviour : MonoBehaviour {
 		}
 		//when mouse or touch release, check if scroll or click
 		if(MouseAndTouchInput.Up){
-			// A release within maxClickTime of the press counts as a click; a longer hold starts
-			// inertial scrolling with the last drag speed.
-			if(TimeSinceLastInput<=maxClickTime){
+			// A release within maxClickTime and maxClickDistance of the press counts as a click;
+			// otherwise inertial scrolling starts with the last drag speed.
+			if(TimeSinceLastInput<=maxClickTime && Vector3.Distance(mainCamera.ScreenToWorldPoint(scrollStartMousePosition), mainCamera.ScreenToWorldPoint(lastKnownCursorPosition))<=maxClickDistance){
 				//click action
 				ClickAction();
 			}else{
