@@ -120,7 +120,7 @@ public class ShipShieldBehaviour : MonoBehaviour {
 			orbList[i].angle = angle;
 			
 			Vector3 directionVector = new Vector3(Mathf.Cos(orbList[i].angle* Mathf.Deg2Rad)*distance, Mathf.Sin(orbList[i].angle* Mathf.Deg2Rad)*distance, orbList[i].orb.transform.position.z);
-			orbList[i].orb.transform.position = ship.transform.position + directionVector;
+			orbList[i].orb.transform.position = new Vector3(ship.transform.position.x + directionVector.x, ship.transform.position.y + directionVector.y, directionVector.z);
 		}
 	}
 	
