@@ -239,6 +239,7 @@ public class ShipTeslaCoilBehaviour : MonoBehaviour
     /// </summary>
     void CheckTargets()
     {
+        targets.RemoveAll(t => t == null);
         if (targets.Count > 0)
         {
             currentTarget = targets[0];
@@ -390,6 +391,7 @@ public class ShipTeslaCoilBehaviour : MonoBehaviour
         // A target that died some other way is dropped without spending a charge.
         if (currentTarget.IsDead)
         {
+            targets.Remove(currentTarget);
             currentTarget = null;
             if (allowZapping)
                 teslaMode = TeslaMode.RETURN;
