@@ -125,6 +125,7 @@ public class ShopMenuBehaviour : MonoBehaviour
 		// directly so the shop still opens.
 		if (!bwStoreController.Instance.IsInitialized())
 		{
+			bwStoreController.Instance.onInitialized -= OnStoreControllerInitialized;
 			bwStoreController.Instance.onInitialized += OnStoreControllerInitialized;
 		}
 		else
@@ -147,6 +148,7 @@ public class ShopMenuBehaviour : MonoBehaviour
 		timer = 0f;
 
 		//listen to purchase events
+		bwStoreController.Instance.onPurchaseResult -= PurchaseResult;
 		bwStoreController.Instance.onPurchaseResult += PurchaseResult;
 
 		//open shit
@@ -259,8 +261,8 @@ public class ShopMenuBehaviour : MonoBehaviour
 		}
 
 		UpdateCurrentSale();
-		// Index 0 counts as no sale here, so the first sale product only ever shows the countdown.
-		if (currentSale.productIndex > 0)
+		// Negative indices count as no sale here, so only those show the countdown.
+		if (currentSale.productIndex >= 0)
 		{
 			SaleStart();
 		}
@@ -273,7 +275,7 @@ public class ShopMenuBehaviour : MonoBehaviour
 	private void TimeEnd()
 	{
 		UpdateCurrentSale();
-		if (currentSale.productIndex > 0)
+		if (currentSale.productIndex >= 0)
 		{
 			SaleStart();
 		}
