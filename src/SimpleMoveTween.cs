@@ -56,9 +56,12 @@ public class SimpleMoveTween : MonoBehaviour {
         animTime = Mathf.InverseLerp(startTime,endTime, Time.time);
 
         if (animTime >= 1.0f) {
-            // Snaps in world space even when the tween runs locally. animLerp keeps its last
-            // value, so the lines below can move the card again within this frame.
-            transform.position = endPosition;
+            // Snaps in the same space the tween runs in, and the lines below are skipped this frame.
+            if (useLocalPosition) {
+                transform.localPosition = endPosition;
+            } else {
+                transform.position = endPosition;
+            }
 
             // throw callback if specified
             if (callback != null) {
@@ -67,6 +70,7 @@ public class SimpleMoveTween : MonoBehaviour {
 
             // The callback runs before Destroy, so it may add a new tween to the same object.
             Destroy(this);
+            return;
         } else { // adjust the animationCurve
             if (inverseAnim) {
                 animLerp = curve.Evaluate(1.0f - animTime);
@@ -85,7 +89,9 @@ public class SimpleMoveTween : MonoBehaviour {
             transform.position = posVectorNow;
         }
 
-        // Scale is always animated; the animateScale flag is not checked.
-        transform.localScale = Vector3.Lerp(startScale, endScale, animLerp);
+        // Scale is animated only when the animateScale flag is set.
+        if (animateScale) {
+            transform.localScale = Vector3.Lerp(startScale, endScale, animLerp);
+        }
     }
 }
