@@ -63,7 +63,7 @@ public class SpeedTest : MonoBehaviour
 
 		currentButton = UnityEngine.Random.Range(0, 4);
 
-		delay = 1;
+		delay = beginingDelay;
 		isFirstButtonDone = false;
 		isGameOn = true;
 
