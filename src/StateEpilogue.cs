@@ -22,6 +22,7 @@ public class StateEpilogue : AbstractActionState<TutorialManager>
 	
 	public override void StateEnter (TutorialManager context)
 	{
+        endTimer = 0;
         MessageSystem.Broadcast("DisplayDialog", "StateEpilogue");
         context.wall13.SetActive(true);
 	}
