@@ -84,6 +84,8 @@ public class StrikeBox : MonoBehaviour
             if (hurtbox != null)
             {
                 hurtbox.ProcessDamage(dData);
+                strikeTimer = strikeDelay;
+                previousTime = Time.timeSinceLevelLoad;
             }
 
         }
