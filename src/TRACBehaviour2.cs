@@ -461,7 +461,7 @@ public class TRACBehaviour2 : MonoBehaviour
 		this.orbitAngle = Mathf.Rad2Deg * Mathf.Atan2(startDirection.y, startDirection.x);
 		this.angularSpeed = 0;
 		
-		distance = startPosition.y;
+		distance = startDirection.magnitude;
 		
 		this.direction = direction;
 		// Gravity is solved from the squared radius and squared distance, and then gives the
