@@ -24,10 +24,10 @@ public class TargetSensor : MonoBehaviour {
     void Update() {
         // Walks backwards so removing an entry does not skip the next one.
         for (int i = targets.Count - 1; i >= 0; i--) {
-            if ((targets[i].transform.position - transform.position).sqrMagnitude > sqrRadius) {
+            if (targets[i] == null || (targets[i].transform.position - transform.position).sqrMagnitude > sqrRadius) {
                 if (OnTargetLeftRadiusEvent != null)
                     OnTargetLeftRadiusEvent(targets[i]);
-                targets.Remove(targets[i]);
+                targets.RemoveAt(i);
             }
         }
     }
