@@ -143,9 +143,11 @@ public class ThrowableBehaviour : EntityBase
 		if (soundPickup)
 		{
 			// Music is muted for the pickup sound and is restored when the light reaches full
-			// height.
+			// height, or when the sound ends if there is no light.
 			MessageSystem.Broadcast("SetMusicVolume", 0f);
 			GetComponent<AudioSource>().PlayOneShot(soundPickup);
+			if (!lightSprite)
+				Invoke("SetMusicBack", soundPickup.length);
 		}
 
 		if (lightSprite)
