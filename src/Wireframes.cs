@@ -6,7 +6,7 @@ public static class Wireframes
     public static Vector3[] CalculateSphere(Vector3 position, int ringsPerAxis,
                      float radius, float rotation)
     {
-        if (!Mathf.IsPowerOfTwo(ringsPerAxis))
+        if (ringsPerAxis % 2 != 0)
             ringsPerAxis++;
 
         int arrayCount = ringsPerAxis * ringsPerAxis;
