@@ -82,8 +82,8 @@ public class bwAdColonyProvider : bwAbstractAdProvider
 
     public override void ShowRewardedAd(bwAdService adService)
     {
-        // OnClosed unsubscribes itself after one close, so each show registers it again.
-        Ads.OnClosed += OnClosed;
+        // OnRewardGranted unsubscribes itself after one reward, so each show registers it again.
+        Ads.OnRewardGranted += OnRewardGranted;
         Ads.ShowAd(ad);
     }
 
