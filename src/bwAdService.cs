@@ -126,6 +126,11 @@ public class bwAdService : MonoBehaviour
             // Only in debug mode does each result switch to the next provider.
             NextAdProvider();
         }
+        else if (currentProvider != null)
+        {
+            currentProvider.OnAdLoaded += OnLoadReady;
+            currentProvider.LoadRewardedAd(this);
+        }
     }
 
     void OnLoadReady(bool adReady)
