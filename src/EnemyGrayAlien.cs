@@ -132,6 +132,7 @@ public class EnemyGrayAlien : EntityBase {
 	protected override void ReactDeath(DamageData dData){
 		base.ReactDeath(dData);
 		MessageSystem.Broadcast<GameObject, DamageData>("EnemyDeath", gameObject, dData);
+		animator.AnimationCompleted = null;
 		animator.Play("GreyDeadAir");
 		characterMotor.ControlAxis = 0f;
 		characterMotor.controlJump = false;

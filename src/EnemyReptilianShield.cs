@@ -202,6 +202,7 @@ public class EnemyReptilianShield : EntityBase
         stateMachine.ChangeGlobalState(null);
         strikeBoxLeft.SetActive(false);
         strikeBoxRight.SetActive(false);
+        animator.AnimationCompleted = null;
         animator.Play("ShieldReptilianDead");
         // Disabling the motor stops a dash still under way.
         characterMotor.enabled = false;

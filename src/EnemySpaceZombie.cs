@@ -149,6 +149,7 @@ public class EnemySpaceZombie : EntityBase
 
 		GetComponent<Rigidbody>().constraints &= ~RigidbodyConstraints.FreezeRotationZ;
 
+		animator.AnimationCompleted = null;
 		animator.Play("SpaceZombieDeath");
 
 		MessageSystem.Broadcast<GameObject, bool, bool, bool>("ChangeGravitySettings", gameObject, true, false, true);
