@@ -109,7 +109,9 @@ public class ClimberMotor2 : MonoBehaviour {
 		float distance = 2f;
 		Ray newRay = new Ray( position , -GetComponent<Rigidbody>().transform.up );
 		// Only the latched asteroid is tested, so other ground under the climber is ignored.
-		if( latchedCollider.Raycast( newRay , out rayHit , distance) ){
+		RaycastHit hit;
+		if( latchedCollider.Raycast( newRay , out hit , distance) ){
+			rayHit = hit;
 			groundTangent.x = rayHit.normal.y;
 			groundTangent.y = -rayHit.normal.x;
 			findGound = false;
