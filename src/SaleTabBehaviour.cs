@@ -153,9 +153,9 @@ public class SaleTabBehaviour : MonoBehaviour {
 		DateTime saleEndDate = shopMenu.saleScheduler.GetSaleEndDay(DateTime.Today);
 		int productIndex = shopMenu.GetProductIndexFromId(shopMenu.saleScheduler.GetTodaysSale(DateTime.Today));
 
-		// Otherwise the sale is on only for a positive index while today falls within the
+		// Otherwise the sale is on only for a sale product index while today falls within the
 		// half-open start to end range.
-		if(productIndex > 0 && ( DateTime.Today >= saleStartDate && DateTime.Today < saleEndDate ))
+		if(productIndex >= 0 && ( DateTime.Today >= saleStartDate && DateTime.Today < saleEndDate ))
 		{
 			return true;
 		}
