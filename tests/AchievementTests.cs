@@ -1,8 +1,14 @@
 using UnityEngine;
+using UnityEngine.SocialPlatforms;
 using Xunit;
 
 public class AchievementTests : World
 {
+	class Achievement : IAchievement {
+		public string id { get; set; }
+		public bool completed { get; set; }
+	}
+
 	static CardData Card(string name, CardType type, int unlockAmount) {
 		return new CardData { name = name, cardType = type, unlockAmount = unlockAmount, androidKey = "key" + name };
 	}
@@ -11,7 +17,7 @@ public class AchievementTests : World
 		GameObject go = new GameObject("CardStorage");
 		go.SetActive(false);
 		CardStorage storage = go.AddComponent<CardStorage>();
-		storage.cardData = new CardData[] { Card("Cop", CardType.GREY_COP, 3), Card("Lock", CardType.LOCK, 1), Card("Asteroid", CardType.ASTEROID, 10) };
+		storage.cardData = new CardData[] { Card("Cop", CardType.GREY_COP, 3), Card("Lock", CardType.LOCK, 1), Card("Asteroid", CardType.ASTEROID, 10), Card("Padlock", CardType.LOCK, 2) };
 		go.SetActive(true);
 		return storage;
 	}
@@ -39,6 +45,26 @@ public class AchievementTests : World
 		Assert.True(storage.cardData[1].isUnlocked);
 		Assert.False(storage.cardData[2].isUnlocked);
 		Assert.Equal(2, GameDataAccess.CardAmount);
+	}
+
+	[Fact]
+	public void BreakingASecondLockInTheSameGameUnlocksTheSecondLockCard() {
+		Application.LoadLevel("game");
+		Storage();
+		new GameObject("AchievementTracker").AddComponent<AchievementTracker>();
+		EngineLoop.Frame();
+		MessageSystem.Broadcast<GameObject>("LockBreak", new GameObject("Lock"));
+		StatDataAccess.StoreNewCardsOpened(false);
+
+		MessageSystem.Broadcast<GameObject>("LockBreak", new GameObject("Lock"));
+		Assert.Equal(2, StatDataAccess.RetrieveStat(CardType.LOCK));
+		Assert.True(StatDataAccess.RetrieveNewCardsOpenedFlag());
+	}
+
+	[Fact]
+	public void CloudSyncRestoresKnownAchievementsListedAfterAnUnknownOne() {
+		Storage().SyncAchievementsCallback(new IAchievement[] { new Achievement { id = "keyRetired", completed = true }, new Achievement { id = "keyCop", completed = true } });
+		Assert.Equal(3, StatDataAccess.RetrieveStat(CardType.GREY_COP));
 	}
 
 	[Fact]

@@ -42,6 +42,21 @@ public class AdsTests : World
 	}
 
 	[Fact]
+	public void AdServiceLoadsAgainAfterEachResultSoAnAdThatCameLaterIsShown() {
+		bwAdService adService = bwAdService.Instance;
+		// Unity Ads never comes up within its 20 s, so the service moves on to AdColony, which has no ad yet.
+		EngineLoop.Run(1210);
+		AdColony.Ads.StandInAdReady = true;
+		bwAbstractAdProvider.AdResult result = bwAbstractAdProvider.AdResult.SKIPPED;
+		adService.OnAdResult += r => result = r;
+
+		adService.ShowAd();
+		Assert.Equal(bwAbstractAdProvider.AdResult.FAILED, result);
+		adService.ShowAd();
+		Assert.Equal(bwAbstractAdProvider.AdResult.FINISHED, result);
+	}
+
+	[Fact]
 	public void MoneyIsDoubledOnlyAfterAFinishedRewardedAd() {
 		LevelDataAccess.LevelMoney = 600;
 		ResultManager2 resultManager = ResultScreen();

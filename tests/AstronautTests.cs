@@ -132,6 +132,26 @@ public class AstronautTests : World
 	}
 
 	[Fact]
+	public void APunchHitsAnEnemyItStaysOnOncePerStrikeDelay() {
+		AstronautBehaviour astronaut = Astronaut();
+		EngineLoop.Frame();
+		int hits = 0;
+		GameObject enemy = new GameObject("Enemy");
+		enemy.AddComponent<HurtBox>().hurtEvent += dData => hits++;
+		Collider hurtBox = enemy.AddComponent<SphereCollider>();
+
+		astronaut.HandleControls(new ControlState { buttonAttackEject = true });
+		GameObject strikeBox = astronaut.transform.FindChild("RightStrikeBox").gameObject;
+		strikeBox.SendMessage("OnTriggerEnter", hurtBox);
+		for(int frame = 0; frame < 15; frame++) {
+			strikeBox.SendMessage("OnTriggerStay", hurtBox);
+			EngineLoop.Frame();
+		}
+		// In 0.25 s: the hit on entering and one more 0.2 s later.
+		Assert.Equal(2, hits);
+	}
+
+	[Fact]
 	public void APowerUpBoxOnARunningPunchPowerUpLeavesTheStrikeBoxesTheirOwnValuesAfterItsShots() {
 		Resources.Load<GameObject>("Prefabs/Effects/PowerupAnimation").AddComponent<PowerupEffectScaler>();
 		Prefab.Child(Resources.Load<GameObject>("Prefabs/Effects/FistRecharge"), "Particles", typeof(ParticleSystem));

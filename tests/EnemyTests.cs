@@ -197,6 +197,11 @@ public class EnemyTests : World
 		lockGo.SendMessage("OnCollisionEnter", new Collision { collider = key.AddComponent<BoxCollider>() });
 		Assert.Same(lockGo, broken);
 		Assert.Equal(1, keyDamage);
+		// Touched again before its break animation ends, the broken lock does not break once more.
+		broken = null;
+		lockGo.SendMessage("OnCollisionEnter", new Collision { collider = key.GetComponent<Collider>() });
+		Assert.Null(broken);
+		Assert.Equal(1, keyDamage);
 
 		EngineLoop.Run(30);
 		Assert.False(bubble.activeSelf);
@@ -244,6 +249,49 @@ public class EnemyTests : World
 
 		EngineLoop.Run(30);
 		Assert.False(mine.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void AMineWithoutABigExplosionStillGoesOffUnderAVehicle() {
+		MineBehaviour mine = Mine(DamageType.EMP);
+		mine.explosionPrefab = null;
+		int emps = 0;
+		MessageSystem.AddListener<AudioClip, float>("EMP", (clip, time) => emps++);
+		EngineLoop.Frame();
+		GameObject vehicle = new GameObject("Capsule");
+		vehicle.layer = LayerMask.NameToLayer("Vehicle");
+
+		mine.SendMessage("OnTriggerEnter", vehicle.AddComponent<BoxCollider>());
+		Assert.Equal(1, emps);
+	}
+
+	[Fact]
+	public void ASparkCannonKilledDuringItsWindupFiresNoShot() {
+		System.IO.StringWriter log = Prefab.Log();
+		// The bullets, shards and grey it spawns, as far as their code fetches them.
+		GameObject bullet = Resources.Load<GameObject>("Prefabs/Bullets/SparkBullet");
+		Prefab.Child(bullet, "StrikeBox", typeof(StrikeBox));
+		foreach(System.Type t in new[] { typeof(Rigidbody), typeof(tk2dSpriteAnimator), typeof(BulletBehaviour) }) {
+			bullet.AddComponent(t);
+		}
+		Resources.Load<GameObject>("Prefabs/Enemies/RingCannonShard").AddComponent<Rigidbody>();
+		Resources.Load<GameObject>("Prefabs/Enemies/GreyAlien").AddComponent<Rigidbody>();
+		GameObject go = Prefab.Make("SparkCannon", typeof(AudioSource), typeof(SphereCollider), typeof(tk2dSpriteAnimator));
+		new GameObject("DebugTextbox").AddComponent<tk2dTextMesh>().transform.parent = go.transform;
+		new GameObject("HurtBox").AddComponent<HurtBox>().transform.parent = go.transform;
+		for(int i = 1; i <= 5; i++) {
+			Prefab.Child(go, "BulletSpawn" + i);
+		}
+		EnemySparkCannon cannon = go.AddComponent<EnemySparkCannon>();
+		cannon.windupDelay = 1f;
+		cannon.damageFlags = DamageType.GENERAL;
+		GameObject astronaut = WakeInSight(go, go, 5f);
+		Assert.True(cannon.isAttacking);
+
+		Strike(cannon, astronaut, Alliance.GOOD, 5, DamageType.GENERAL);
+		EngineLoop.Run(120);
+		Assert.Null(GameObject.Find("SparkBullet(Clone)"));
+		Prefab.NoExceptions(log);
 	}
 
 	[Fact]

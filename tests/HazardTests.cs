@@ -58,6 +58,27 @@ public class HazardTests : World
 	}
 
 	[Fact]
+	public void AReusedLinkChargesAgainAfterItBroke() {
+		ElectrodeBehaviour a = ActiveElectrode(0f), b = ActiveElectrode(3f);
+		// On screen, its links update every frame.
+		a.SendMessage("OnBecameVisible");
+		EngineLoop.Frame();
+		// The pool holds five links: each snaps together and breaks apart, so the sixth is a used one.
+		for(int i = 0; i < 5; i++) {
+			b.transform.position = new Vector3(0.5f, 0f, 0f);
+			Link(a, b);
+			EngineLoop.Frame();
+			b.transform.position = new Vector3(3f, 0f, 0f);
+			EngineLoop.Run(2);
+			Assert.True(Idle(a));
+		}
+
+		Link(a, b);
+		EngineLoop.Run(2);
+		Assert.True(a.GetComponent<tk2dSpriteAnimator>().IsPlaying("ElectrodeCharge"));
+	}
+
+	[Fact]
 	public void StoneRingsLinkEachElectrodeToTheNextAndTheLastToTheFirst() {
 		GameObject level = new GameObject("Level");
 		new GameObject("Asteroid", typeof(AsteroidBehaviour)).transform.parent = level.transform;

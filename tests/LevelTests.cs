@@ -51,6 +51,14 @@ public class LevelTests : World
 	}
 
 	[Fact]
+	public void AnAsteroidWithoutEnemiesAfterOneWithEnemiesCountsNoEnemiesAndGetsOnlyTheBaseRocks() {
+		Plan(1234, 19);
+		LevelBlueprint calm = Plan(1234, 0);
+		Assert.Equal(0, LevelDataAccess.CreatedEnemiesAmount);
+		Assert.Equal(4, calm.shapes.SelectMany(s => s.nodes).SelectMany(n => n.goBlueprints).Count(g => g.type == GameObjectTypes2.THROWABLE && g.spaceType == SpaceType.OBJECT_POSITION));
+	}
+
+	[Fact]
 	public void CreateLevelBuildsThePlannedAsteroidAndSetsTheClock() {
 		foreach(string name in new[] { "BombSlots", "DynamicEnemies", "StaticEnemies", "Hazards", "LevelPiece", "Items", "Throwables", "BriefingRings", "SpaceEffects" }) {
 			new GameObject(name);

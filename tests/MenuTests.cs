@@ -206,6 +206,19 @@ public class MenuTests : World
 	}
 
 	[Fact]
+	public void BackingOutOfTheNewGamePromptGivesTheInputBackToTheCampaignMenu() {
+		CampaignDataAccess.EarthLives = 1;
+		ToMainMenu();
+		menu.OnMenuStartGame();
+		menu.OnCampaignStarGamePromt();
+		Assert.True(menu.promt.activeSelf);
+
+		menu.OnPromtBack();
+		Assert.False(menu.promt.activeSelf);
+		Assert.Same(menu.campaignNavigator, menu.inputManager.InputReceiver);
+	}
+
+	[Fact]
 	public void LevelSelectOpensTheReachedCheckpointsAndStartsThere() {
 		GameDataAccess.Tutorial1Completed = true;
 		GameDataAccess.Tutorial2Completed = true;

@@ -83,6 +83,20 @@ public class ShopScreenTests : World
 	}
 
 	[Fact]
+	public void ShopReopenedAfterTheStoreCameUpCreditsAPurchaseOnce() {
+		GUIBehaviour gui = GameScene.Load().guiBehaviour;
+		ShopMenuBehaviour shop = Shop(gui);
+		gui.OnShopButton();
+		gui.OnPreviousButton();
+		EngineLoop.Frame();
+
+		gui.OnShopButton();
+		StoreStandIn.NextPurchaseSucceeds = true;
+		shop.products[0].SendMessage("OnBuy");
+		Assert.Equal(5000, Wallet.AccessWallet(this).Money);
+	}
+
+	[Fact]
 	public void StoredSaleIsRenewedFromTheWeekScheduleOrCountsDownToTheNext() {
 		GameManager gameManager = GameScene.Load();
 		GUIBehaviour gui = gameManager.guiBehaviour;
@@ -117,6 +131,19 @@ public class ShopScreenTests : World
 		Assert.Equal(monday.AddDays(7), shop.nextSaleTimer.targetDate);
 		Assert.Null(shop.products[0].navigatorTrack.LEFT);
 		Assert.Same(shop.products[0].navigatorTrack, shop.scrollNavigatorTrack.startingPosition);
+
+		gui.OnPreviousButton();
+		scheduler.monday = scheduler.tuesday = scheduler.wednesday = scheduler.thursday = ProductIDs.product_sale_1;
+		scheduler.friday = scheduler.saturday = scheduler.sunday = ProductIDs.product_sale_1;
+		GameDataAccess.CurrentSaleProduct = new ShopMenuBehaviour.SaleData(0, DateTime.Today, DateTime.Now.AddSeconds(1));
+		gui.OnShopButton();
+		Assert.True(shop.saleProducts[0].timer.Running);
+		// The stored sale on the first sale product runs out while the shop is open.
+		System.Threading.Thread.Sleep(1500);
+		EngineLoop.Frame();
+		Assert.True(shop.saleProducts[0].gameObject.activeSelf);
+		Assert.Equal(monday.AddDays(7), shop.saleProducts[0].timer.targetDate);
+		Assert.False(shop.nextSaleTimer.gameObject.activeSelf);
 	}
 
 	// The result state's plot machine, opened by its lightning with the campaign's plotnium, and the

@@ -58,14 +58,22 @@ public class VehicleTests : World
 		GameObject platform = Prefab.Make("RocketCapsulePlatform", typeof(RocketCapsulePlatform));
 		platform.GetComponent<RocketCapsulePlatform>().capsulePrefab = Craft<RocketCapsuleBehaviour>(typeof(RocketMotor)).gameObject;
 		platform.GetComponent<RocketCapsulePlatform>().pin.AddComponent<Rigidbody>();
+		platform.GetComponent<RocketCapsulePlatform>().landingGear.AddComponent<MeshRenderer>();
 		platform.SetActive(true);
 		List<int> told = new List<int>();
 		MessageSystem.AddListener<int, int>("PlayerEnteredVehicle", (health, max) => told.Add(max));
 		platform.GetComponent<RocketCapsulePlatform>().ActivateCapsuleBooster(3, 0.35f, 4f);
 		RocketCapsuleBehaviour capsule = platform.GetComponentInChildren<RocketCapsuleBehaviour>();
+		AstronautBehaviour astronaut = AstronautTests.Astronaut();
 		EngineLoop.Frame();
-		AstronautTests.Astronaut().GetComponent<CharacterVehicleControl>().ForceBoardVehicle(capsule.gameObject);
+		astronaut.GetComponent<CharacterVehicleControl>().ForceBoardVehicle(capsule.gameObject);
 		Assert.Equal(new List<int> { 3 }, told);
+		astronaut.HandleControls(new ControlState { buttonAttackEject = true });
+		capsule.transform.FindChild("HurtBox").GetComponent<HurtBox>().ProcessDamage(new DamageData(enemy, Alliance.EVIL, 3, 0f));
+		EngineLoop.Run(300);
+		MessageSystem.Broadcast("PlayerReleased");
+		astronaut.GetComponent<CharacterVehicleControl>().ForceBoardVehicle(platform.GetComponentInChildren<RocketCapsuleBehaviour>().gameObject);
+		Assert.Equal(new List<int> { 3, 3 }, told);
 		Prefab.NoExceptions(log);
 	}
 

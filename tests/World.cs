@@ -24,8 +24,10 @@ public abstract class World
 			typeof(bwStoreController).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		}
 		StoreStandIn.NextPurchaseSucceeds = false;
+		typeof(Advertisement).GetField("initialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		Advertisement.StandInReady = false;
 		Advertisement.StandInResult = ShowResult.Failed;
+		AdColony.Ads.StandInAdReady = false;
 		AdsTracking.Reset();
 	}
 
