@@ -267,7 +267,7 @@ public class CardHouseBehaviour : MonoBehaviour {
 			int i = positions.Length-1-i2;
 			GameObject g = cardDeck[i];
 			CardResetPositionBehaviour resetBehaviour = g.GetComponent<CardResetPositionBehaviour>();
-			if(resetBehaviour == null) resetBehaviour = g.AddComponent(typeof(CardResetPositionBehaviour)) as CardResetPositionBehaviour;
+			if(resetBehaviour == null) resetBehaviour = g.AddComponent<CardResetPositionBehaviour>();
 			resetBehaviour.Initialize(positions[i].position, positions[i].rotation);
 			g.GetComponent<Rigidbody>().isKinematic =true;
 
