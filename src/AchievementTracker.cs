@@ -23,7 +23,6 @@ public class AchievementTracker : MonoBehaviour
     private Dictionary<CardType, int> nextAchievementLimit;
     private CardStorage storage;
     public float ejectWindow = 10f;
-    private List<CardType> typesAlreadyUnlocked = new List<CardType>();
 
     private void Awake()
     {
@@ -376,7 +375,6 @@ public class AchievementTracker : MonoBehaviour
         // nextAchievementLimit is advanced to the next higher unlock amount after each unlock.
         if (nextAchievementLimit[cardType] == amount && storage != null)
         {
-            typesAlreadyUnlocked.Add(cardType);
             int nextLimit = Int32.MaxValue;
             foreach (CardData data in storage.cardData)
             {
