@@ -16,7 +16,8 @@ public class ReEnteringDebrisBehaviour : MonoBehaviour {
 	
 	tk2dSpriteAnimator animator;
 	
-	internal float travelTime = 20.0f;
+	internal const float baseTravelTime = 20.0f;
+	internal float travelTime = baseTravelTime;
 	
 	// Use this for initialization
 	void Start () {

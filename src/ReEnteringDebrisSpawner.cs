@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 /// <summary>
 /// While spawning and not paused by a briefing, places a random pooled debris piece every
@@ -27,7 +26,6 @@ public class ReEnteringDebrisSpawner : MonoBehaviour
 	GameObjectPoolHandle deprisPool6;
 
 	Transform deprisParent;
-	Dictionary<ReEnteringDebrisBehaviour, float> baseTravelTimes = new Dictionary<ReEnteringDebrisBehaviour, float>();
 	
 	void Awake()
 	{
@@ -80,16 +78,9 @@ public class ReEnteringDebrisSpawner : MonoBehaviour
 				
 				depris.transform.position = new Vector3(xPosi, 0, depris.transform.position.z);
 				depris.transform.parent = deprisParent;
-				// The value is added to the piece's travelTime as recorded on its first use, so
-				// reusing a pooled piece does not accumulate it.
-				ReEnteringDebrisBehaviour deprisBehaviour = depris.GetComponent<ReEnteringDebrisBehaviour>();
-				float baseTravelTime;
-				if(!baseTravelTimes.TryGetValue(deprisBehaviour, out baseTravelTime))
-				{
-					baseTravelTime = deprisBehaviour.travelTime;
-					baseTravelTimes[deprisBehaviour] = baseTravelTime;
-				}
-				deprisBehaviour.travelTime = baseTravelTime + deprisSpent;
+				// The value is added to the base travel time, so reusing a pooled piece does not
+				// accumulate it.
+				depris.GetComponent<ReEnteringDebrisBehaviour>().travelTime = ReEnteringDebrisBehaviour.baseTravelTime + deprisSpent;
 				depris.GetComponent<Rigidbody>().velocity = depris.transform.up*2.0f;
 				
 				spawnTimer = 0;
