@@ -132,8 +132,8 @@ public class ShieldBehaviour : MonoBehaviour {
 			angle = globalAngle + tempDelta;
 			orbList[i].angle = angle;
 			
-			Vector3 directionVector = new Vector3(Mathf.Cos(orbList[i].angle* Mathf.Deg2Rad)*distance, Mathf.Sin(orbList[i].angle* Mathf.Deg2Rad)*distance, orbList[i].orb.transform.position.z - astronaut.transform.position.z);
-			orbList[i].orb.transform.position = astronaut.transform.position + directionVector;
+			Vector3 directionVector = new Vector3(Mathf.Cos(orbList[i].angle* Mathf.Deg2Rad)*distance, Mathf.Sin(orbList[i].angle* Mathf.Deg2Rad)*distance, orbList[i].orb.transform.position.z);
+			orbList[i].orb.transform.position = new Vector3(astronaut.transform.position.x + directionVector.x, astronaut.transform.position.y + directionVector.y, directionVector.z);
 		}
 	}
 	
