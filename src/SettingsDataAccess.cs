@@ -343,6 +343,10 @@ public static class SettingsDataAccess
     /// </summary>
     public static bool IsAndroidTv()
     {
+        // The Java bridge exists only on the device; elsewhere (desktop, editor) it throws.
+        if (Application.platform != RuntimePlatform.Android)
+            return false;
+
         AndroidJavaClass unityPlayer = new UnityEngine.AndroidJavaClass("com.unity3d.player.UnityPlayer");
         AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 
