@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -18,8 +19,9 @@ public class StrikeBox : MonoBehaviour
     public DamageType damageType;
 
     public float strikeDelay = 0.2f;
-    float strikeTimer = 0;
-    float previousTime;
+    // Kept for each collider, so every collider inside gets its own hit per strikeDelay.
+    Dictionary<Collider, float> strikeTimers = new Dictionary<Collider, float>();
+    Dictionary<Collider, float> previousTimes = new Dictionary<Collider, float>();
 
     public DamageData dData
     {
@@ -39,8 +41,8 @@ public class StrikeBox : MonoBehaviour
 
         // Assigning the rotation to itself changes nothing.
         transform.rotation = transform.rotation;
-        previousTime = Time.timeSinceLevelLoad;
-        strikeTimer = 0;
+        previousTimes.Clear();
+        strikeTimers.Clear();
     }
 
     void Awake()
@@ -84,8 +86,8 @@ public class StrikeBox : MonoBehaviour
             if (hurtbox != null)
             {
                 hurtbox.ProcessDamage(dData);
-                strikeTimer = strikeDelay;
-                previousTime = Time.timeSinceLevelLoad;
+                strikeTimers[collider] = strikeDelay;
+                previousTimes[collider] = Time.timeSinceLevelLoad;
             }
 
         }
@@ -98,12 +100,15 @@ public class StrikeBox : MonoBehaviour
     /// </summary>
     void OnTriggerStay( Collider collider)
     {
+        float strikeTimer, previousTime;
+        strikeTimers.TryGetValue(collider, out strikeTimer);
+        previousTimes.TryGetValue(collider, out previousTime);
 
         if (strikeTimer > 0)
         {
 
-            // Elapsed time since the last stay call, measured with level time so it follows the
-            // time scale.
+            // Elapsed time since this collider's last stay call, measured with level time so it
+            // follows the time scale.
             strikeTimer -= Time.timeSinceLevelLoad - previousTime;
 
         }
@@ -126,6 +131,7 @@ public class StrikeBox : MonoBehaviour
 
         // Updated on every call, including the hit frame, so the next decrement covers only the
         // time since this call.
-        previousTime = Time.timeSinceLevelLoad;
+        strikeTimers[collider] = strikeTimer;
+        previousTimes[collider] = Time.timeSinceLevelLoad;
     }
 }

@@ -139,16 +139,24 @@ public class AstronautTests : World
 		GameObject enemy = new GameObject("Enemy");
 		enemy.AddComponent<HurtBox>().hurtEvent += dData => hits++;
 		Collider hurtBox = enemy.AddComponent<SphereCollider>();
+		// A second enemy in the punch at the same time gets its own hits.
+		int otherHits = 0;
+		GameObject other = new GameObject("OtherEnemy");
+		other.AddComponent<HurtBox>().hurtEvent += dData => otherHits++;
+		Collider otherHurtBox = other.AddComponent<SphereCollider>();
 
 		astronaut.HandleControls(new ControlState { buttonAttackEject = true });
 		GameObject strikeBox = astronaut.transform.FindChild("RightStrikeBox").gameObject;
 		strikeBox.SendMessage("OnTriggerEnter", hurtBox);
+		strikeBox.SendMessage("OnTriggerEnter", otherHurtBox);
 		for(int frame = 0; frame < 15; frame++) {
 			strikeBox.SendMessage("OnTriggerStay", hurtBox);
+			strikeBox.SendMessage("OnTriggerStay", otherHurtBox);
 			EngineLoop.Frame();
 		}
 		// In 0.25 s: the hit on entering and one more 0.2 s later.
 		Assert.Equal(2, hits);
+		Assert.Equal(2, otherHits);
 	}
 
 	[Fact]
