@@ -57,8 +57,8 @@ public class ScaleTransformer : BaseTransformer {
             amount.x += speed.x * Time.deltaTime;
             amount.y += speed.y * Time.deltaTime;
             amount.z += speed.z * Time.deltaTime;
-            // Starts at zero, so any axis with zero speed is set to scale 0, not left unchanged.
-            Vector3 scale = Vector3.zero;
+            // Starts from the current scale, so any axis with zero speed is left unchanged.
+            Vector3 scale = owner.transform.localScale;
             switch (lerpType) {
                 case ScaleLerpType.LERP:
                     if (speed.x > 0)

@@ -35,6 +35,11 @@ public class ResultScreenTests : World
 		asteroid.GetComponent<ResultAsteroidBehaviour>().crackedSprite.AddComponent<MeshRenderer>();
 		asteroid.GetComponent<ResultAsteroidBehaviour>().shineSprite.AddComponent<MeshRenderer>();
 		Prefab.Fill(asteroid.GetComponent<ResultAsteroidBehaviour>().shineSprite.AddComponent<TransformerManager>(), 0);
+		ScaleTransformer wobbleY = ScriptableObject.CreateInstance<ScaleTransformer>();
+		wobbleY.stateName = "Y1";
+		wobbleY.speed = new Vector3(0, 1, 0);
+		wobbleY.targetScale = new Vector3(1, 1.1f, 1);
+		asteroid.GetComponent<ResultAsteroidBehaviour>().wobbler.transformers.Add(wobbleY);
 		roots.Add(asteroid);
 		for(int i = 1; i <= 4; i++) {
 			roots.Add(Prefab.Make("BackgroundAsteroid" + i, typeof(ResultAsteroidBehaviour), TM));
@@ -145,6 +150,11 @@ public class ResultScreenTests : World
 		Assert.Equal(new List<string> { "StateResultAsteroidExplosion", "StateResultNoGrew", "StateResultEarthExplosionNGNP", "StateResultStatistics" },
 			Route(manager.stateResult, 2000));
 		Assert.Equal(0, CampaignDataAccess.EarthLives);
+		// The wobble scales only y and leaves the asteroid's x and z as they were.
+		Vector3 wobbled = GameObject.Find("ResultAsteroid").GetComponent<ResultAsteroidBehaviour>().wobbler.transform.localScale;
+		Assert.Equal(1.1f, wobbled.y, 3);
+		Assert.Equal(1f, wobbled.x);
+		Assert.Equal(1f, wobbled.z);
 		Prefab.NoExceptions(log);
 	}
 
