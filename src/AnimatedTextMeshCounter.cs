@@ -58,14 +58,12 @@ public class AnimatedTextMeshCounter : MonoBehaviour
 				// equality test.
 				if (toGoalAfterStatStep <= float.Epsilon)
 				{
+					// run is cleared before OnFinished, so a handler may start a new count.
+					run = false;
 					if (OnFinished != null)
 					{
-						// OnFinished runs before run is cleared and before the final text update,
-						// so a handler that starts a new count finds run still set.
 						OnFinished();
 					}
-					
-					run = false;
 				}
 				
 
