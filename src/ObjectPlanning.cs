@@ -122,9 +122,8 @@ public static class ObjectPlanning {
     }
 
     /// <summary>
-    /// Fills what is left of the floors by noise. The thresholds here span 0..1 without being
-    /// scaled by generalFillRatio, so only the objects whose band starts below generalFillRatio can
-    /// ever be placed.
+    /// Fills what is left of the floors by noise. As in PopulateDangerZone, the weighted thresholds
+    /// are scaled by generalFillRatio, so every object's band can be reached.
     /// </summary>
     public static void PopulateEmptySpaces(List<List<Vector2>> floors, List<List<Vector2>> ceilings, LevelObjectsPlanningData planningData, List<GameObjectCreationData> gameObjectCreationData) {
         //forecast
@@ -147,7 +146,7 @@ public static class ObjectPlanning {
                     float upperThreshold = 0;
                     float lowerThreshold = 0;
                     foreach (GameObjectPlanningData data in planningData.GeneralObjectData) {
-                        upperThreshold += data.calculatedRatio;
+                        upperThreshold += data.calculatedRatio * planningData.generalFillRatio;
                         if (f >= lowerThreshold && f < upperThreshold) {
                             Vector2 minus1 = poly[i - 1];
                             Vector2 plus1 = poly[i + 1];
